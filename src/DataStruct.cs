@@ -87,4 +87,24 @@ namespace BrabeLor
             m_rdoSession = f_rdoSession;
         }
     }
+
+    /// <summary>
+    /// Carries one item's job in a size split: the source folder, the size to split at, the
+    /// output format and the item's 1-based index in the folder.
+    /// </summary>
+    class ThreadDataBySize
+    {
+        internal Redemption.RDOFolder m_objFolder;
+        internal long m_sizeToSplit;
+        internal bool m_bIsUnicode;
+        internal int m_Index;
+
+        public ThreadDataBySize(Redemption.RDOFolder f_objFolder, long f_sizeToSplit, bool f_bIsUnicode, int f_Index)
+        {
+            m_objFolder = f_objFolder;
+            m_sizeToSplit = f_sizeToSplit;
+            m_bIsUnicode = f_bIsUnicode;
+            m_Index = f_Index;
+        }
+    }
 }

@@ -117,7 +117,7 @@ namespace BrabeLor
         {
             try
             {
-                SplitStatusControl.HideProgressBar(m_objCompareTable, m_destFolderPath + "ComparePST.csv");
+                SplitStatusControl.HideProgressBar(m_objCompareTable, destFolderPath + "ComparePST.csv");
             }
             catch (Exception ex)
             {
@@ -199,7 +199,7 @@ namespace BrabeLor
 
                 if (objSourceStore != null)
                 {
-                    Marshal.ReleaseComObject(objSourceStore);
+                    if (Marshal.IsComObject(objSourceStore)) Marshal.ReleaseComObject(objSourceStore);
                 }
             }
             catch (Exception ex)
@@ -269,12 +269,12 @@ namespace BrabeLor
 
                 if (objSourceStore != null)
                 {
-                    Marshal.ReleaseComObject(objSourceStore);
+                    if (Marshal.IsComObject(objSourceStore)) Marshal.ReleaseComObject(objSourceStore);
                 }
 
                 if (startFolder != null)
                 {
-                    Marshal.ReleaseComObject(startFolder);
+                    if (Marshal.IsComObject(startFolder)) Marshal.ReleaseComObject(startFolder);
                 }
 
                 Application.DoEvents();
@@ -464,12 +464,12 @@ namespace BrabeLor
 
                             if (folder != null)
                             {
-                                Marshal.ReleaseComObject(folder);
+                                if (Marshal.IsComObject(folder)) Marshal.ReleaseComObject(folder);
                             }
 
                             if (threadObj.objFolder != null)
                             {
-                                Marshal.ReleaseComObject(threadObj.objFolder);
+                                if (Marshal.IsComObject(threadObj.objFolder)) Marshal.ReleaseComObject(threadObj.objFolder);
                             }
                         }
                     }
@@ -504,23 +504,23 @@ namespace BrabeLor
 
                     if (folder != null)
                     {
-                        Marshal.ReleaseComObject(folder);
+                        if (Marshal.IsComObject(folder)) Marshal.ReleaseComObject(folder);
                     }
 
                     if (threadObj.objFolder != null)
                     {
-                        Marshal.ReleaseComObject(threadObj.objFolder);
+                        if (Marshal.IsComObject(threadObj.objFolder)) Marshal.ReleaseComObject(threadObj.objFolder);
                     }
                 }
 
                 if (rdoTempSession != null)
                 {
-                    Marshal.ReleaseComObject(rdoTempSession);
+                    if (Marshal.IsComObject(rdoTempSession)) Marshal.ReleaseComObject(rdoTempSession);
                 }
 
                 if (rdoDestStore != null)
                 {
-                    Marshal.ReleaseComObject(rdoDestStore);
+                    if (Marshal.IsComObject(rdoDestStore)) Marshal.ReleaseComObject(rdoDestStore);
                 }
 
                 threadObj = null;
@@ -824,7 +824,7 @@ namespace BrabeLor
 
                             if (objMail != null)
                             {
-                                Marshal.ReleaseComObject(objMail);
+                                if (Marshal.IsComObject(objMail)) Marshal.ReleaseComObject(objMail);
                             }
 
                             splitFolderReturnData.sizeLimit = splitFolderReturnData.sizeLimit - mailSize;
@@ -872,29 +872,29 @@ namespace BrabeLor
 
                         if (folder != null)
                         {
-                            Marshal.ReleaseComObject(folder);
+                            if (Marshal.IsComObject(folder)) Marshal.ReleaseComObject(folder);
                         }
                     }
 
                     if (objFolder != null)
                     {
-                        Marshal.ReleaseComObject(objFolder);
+                        if (Marshal.IsComObject(objFolder)) Marshal.ReleaseComObject(objFolder);
                     }
                 }
 
                 if (objFolder != null)
                 {
-                    Marshal.ReleaseComObject(objFolder);
+                    if (Marshal.IsComObject(objFolder)) Marshal.ReleaseComObject(objFolder);
                 }
 
                 if (objDestFolder != null)
                 {
-                    Marshal.ReleaseComObject(objDestFolder);
+                    if (Marshal.IsComObject(objDestFolder)) Marshal.ReleaseComObject(objDestFolder);
                 }
 
                 if (objDestStore != null)
                 {
-                    Marshal.ReleaseComObject(objDestStore);
+                    if (Marshal.IsComObject(objDestStore)) Marshal.ReleaseComObject(objDestStore);
                 }
             }
             catch (Exception ex)
@@ -1251,7 +1251,7 @@ namespace BrabeLor
 
                         if (folder != null)
                         {
-                            Marshal.ReleaseComObject(folder);
+                            if (Marshal.IsComObject(folder)) Marshal.ReleaseComObject(folder);
                         }
                     }
                 }

@@ -182,7 +182,7 @@ namespace BrabeLor
             }
 
             // The split runs on the calling thread.
-            ThreadDataSingleThread objSingleThread = new ThreadDataSingleThread(f_destPSTPath, f_selSize, f_bIsUnicode, f_objSourceStore, f_rdoSession);
+            ThreadDataFol objSingleThread = new ThreadDataFol(f_destPSTPath, f_selSize, f_bIsUnicode, f_objSourceStore, f_rdoSession);
             //Splitting PST Functionality Calls
             splitBySizeSingleThread(objSingleThread);
         }
@@ -200,7 +200,7 @@ namespace BrabeLor
             RDOSession m_rdoSession;
             try
             {
-                ThreadDataSingleThread state = (ThreadDataSingleThread)obj;
+                ThreadDataFol state = (ThreadDataFol)obj;
 
                 f_destPSTPath = state.m_destPSTPath;
                 f_selSize = state.m_selSize;

@@ -438,7 +438,7 @@ namespace BrabeLor
                         {
                             // Released only after the recursive walk, which still reads
                             // folder.Folders.
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(folder);
+                            if (System.Runtime.InteropServices.Marshal.IsComObject(folder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(folder);
                         }
                     }
                 }
