@@ -123,7 +123,7 @@ namespace SplitPST.Tests
                     Application.DoEvents();
                     Thread.Sleep(10);
                 }
-                task.Wait();
+                Assert.Null(task.Exception);
 
                 ProgressBar progressBar = (ProgressBar)typeof(SplitStatus).GetField("progressBar_Split", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(splitStatus);
                 Assert.Equal(100, progressBar.Value);
