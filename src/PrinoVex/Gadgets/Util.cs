@@ -64,7 +64,10 @@ namespace PrinoVex.Gadgets
             }
             catch (IOException)
             {
-                lockFile.Dispose();
+                if (lockFile != null)
+                {
+                    lockFile.Dispose();
+                }
                 return true;
             }
         }
