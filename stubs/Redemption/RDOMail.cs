@@ -112,7 +112,7 @@ namespace Redemption
         {
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
-            using (XmlWriter writer = XmlWriter.Create(FullPath(Path), settings))
+            using (XmlWriter writer = XmlWriter.Create(RDOPstStore.LocalPath(Path), settings))
             {
                 Write(writer);
             }
@@ -124,7 +124,7 @@ namespace Redemption
         public void Import(string Path, object Type)
         {
             XmlDocument document = new XmlDocument();
-            document.Load(FullPath(Path));
+            document.Load(RDOPstStore.LocalPath(Path));
             m_properties = new Dictionary<string, string>();
             Read(document.DocumentElement);
         }
@@ -201,11 +201,6 @@ namespace Redemption
                 m_properties[attribute.Name] = attribute.Value;
             }
             m_body = f_element.InnerText;
-        }
-
-        private static string FullPath(string f_path)
-        {
-            return f_path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
         }
 
         #endregion

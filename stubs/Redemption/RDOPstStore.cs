@@ -80,7 +80,7 @@ namespace Redemption
         /// </summary>
         internal static RDOPstStore Open(string f_path, object f_format, string f_displayName)
         {
-            string fullPath = Path.GetFullPath(f_path.Replace('\\', Path.DirectorySeparatorChar));
+            string fullPath = Path.GetFullPath(LocalPath(f_path));
             lock (s_openStores)
             {
                 RDOPstStore objStore;
@@ -110,6 +110,14 @@ namespace Redemption
                 }
                 return objStore;
             }
+        }
+
+        /// <summary>
+        /// The path with the program's "\\" separators turned into this system's.
+        /// </summary>
+        internal static string LocalPath(string f_path)
+        {
+            return f_path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         /// <summary>
