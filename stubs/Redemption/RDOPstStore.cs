@@ -113,7 +113,7 @@ namespace Redemption
         }
 
         /// <summary>
-        /// The path with the program's "\\" separators turned into this system's.
+        /// The path with the program's "\" separators turned into this system's.
         /// </summary>
         internal static string LocalPath(string f_path)
         {
