@@ -297,6 +297,7 @@ namespace BrabeLor
             RDOPstStore rdoDestStore = null;
             RDOSession rdoTempSession = null;
             long m_lngSizeToSplit = this.m_lngSizeToSplit;
+            long folderSize = 0;
 
             try
             {
@@ -307,9 +308,8 @@ namespace BrabeLor
                 folderName = folder.Name;
 
 
-                // The root folder's size is never measured, so folderSize keeps whatever value the
-                // shared field already holds; folderSize and folderName are shared by all work
-                // items running at the same time.
+                // The root folder's size is never measured, so folderSize stays 0; each work item
+                // keeps its own folderSize.
                 if (!threadObj.objSourceStore.IPMRootFolder.Name.Equals(folder.Name))
                 {
                     folderSize = determineSize(folder);
