@@ -191,7 +191,8 @@ namespace BrabeLor
                 // finishes.
                 m_siNumBusy = objSourceStore.IPMRootFolder.Folders.Count + 1;
 
-                this.destFolderPath = destPSTPath;
+                // The report name is joined to this path directly, so it ends with a backslash.
+                this.destFolderPath = destPSTPath.EndsWith("\\") ? destPSTPath : destPSTPath + "\\";
 
                 Application.DoEvents();
 
@@ -379,17 +380,20 @@ namespace BrabeLor
                     }
                     // Every destination file adds one Int32 column named after it; adding a name
                     // that is already a column throws, and that lands in the outer catch of this
-                    // method.
-                    m_objCompareTable.Columns.Add(pstName, Type.GetType("System.Int32"));
-
-                    Application.DoEvents();
-
-                    Application.DoEvents();
-
-                    // Delete the folders already present in the blank.pst.s
-                    foreach (RDOFolder rootFolder in rdoDestStore.IPMRootFolder.Folders)
+                    // method. Work items change the table under m_LockObject, one at a time.
+                    lock (m_LockObject)
                     {
-                        rootFolder.Delete();
+                        m_objCompareTable.Columns.Add(pstName, Type.GetType("System.Int32"));
+                    }
+
+                    Application.DoEvents();
+
+                    Application.DoEvents();
+
+                    // Delete the folders already present in the blank.pst, from the last one back
+                    for (int iFolder = rdoDestStore.IPMRootFolder.Folders.Count; iFolder >= 1; iFolder--)
+                    {
+                        rdoDestStore.IPMRootFolder.Folders[iFolder].Delete();
                     }
 
                     // Trial copies go through copyDemoItems, which stops after MAX_THREADS items
@@ -414,10 +418,13 @@ namespace BrabeLor
                                 Application.DoEvents();
                                 // Fills the root row's column for this file with the source root
                                 // item count before copying, not with the number actually copied.
-                                DataRow newRow = m_objCompareTable.Rows.Find(@"\RootFolder");
-                                if (newRow != null)
+                                lock (m_LockObject)
                                 {
-                                    newRow[pstName] = threadObj.objSourceStore.IPMRootFolder.Items.Count;
+                                    DataRow newRow = m_objCompareTable.Rows.Find(@"\RootFolder");
+                                    if (newRow != null)
+                                    {
+                                        newRow[pstName] = threadObj.objSourceStore.IPMRootFolder.Items.Count;
+                                    }
                                 }
 
                                 if (folder.Items.Count > 0)
@@ -500,7 +507,12 @@ namespace BrabeLor
                     // create one, so the first item of the folder opens file number 1.
                     SplitFolderReturnData splitFolderReturnData = new SplitFolderReturnData(m_lngSizeToSplit, 0, true, false, null);
 
-                    splitFolder(folder, m_lngSizeToSplit, m_bIsUnicode, splitFolderReturnData, null);
+                    CreatePstReturnData lastPstReturnData = splitFolder(folder, m_lngSizeToSplit, m_bIsUnicode, splitFolderReturnData, null);
+                    // The session of the last numbered file is logged off once the folder is done.
+                    if (lastPstReturnData != null)
+                    {
+                        lastPstReturnData.objRDOTempSession.Logoff();
+                    }
 
                     if (folder != null)
                     {
@@ -513,20 +525,10 @@ namespace BrabeLor
                     }
                 }
 
-                if (rdoTempSession != null)
-                {
-                    if (Marshal.IsComObject(rdoTempSession)) Marshal.ReleaseComObject(rdoTempSession);
-                }
-
-                if (rdoDestStore != null)
-                {
-                    if (Marshal.IsComObject(rdoDestStore)) Marshal.ReleaseComObject(rdoDestStore);
-                }
-
                 threadObj = null;
-                m_icnt++;
+                Interlocked.Increment(ref m_icnt);
                 // Progress is the share of finished work items: 3 of 12 gives (3/12)*100 = 25. The
-                // shared counter is raised without a lock by several threads.
+                // shared counter is raised atomically, as several threads finish items.
                 m_percent = (int)(((float)m_icnt / (float)m_itotalNoFolders) * 100);
                 Application.DoEvents();
                 labelEvent();
@@ -539,6 +541,17 @@ namespace BrabeLor
             }
             finally
             {
+                // The destination session and store are released whether or not the copy threw.
+                if (rdoTempSession != null)
+                {
+                    if (Marshal.IsComObject(rdoTempSession)) Marshal.ReleaseComObject(rdoTempSession);
+                }
+
+                if (rdoDestStore != null)
+                {
+                    if (Marshal.IsComObject(rdoDestStore)) Marshal.ReleaseComObject(rdoDestStore);
+                }
+
                 // Each queued folder decrements the busy count once whatever happens; the one that
                 // reaches zero releases the wait in startSplitByFolder, so every queued work item
                 // must pass through this finally.
@@ -787,12 +800,12 @@ namespace BrabeLor
                             catch
                             {
                                 // When a direct copy fails, the item is moved by saving it as a
-                                // .msg file in a Temp folder under the program folder and
-                                // importing that into a new item of the destination's default
-                                // type.
+                                // .msg file in a Temp folder of this thread's own under the
+                                // program folder and importing that into a new item of the
+                                // destination's default type.
                                 try
                                 {
-                                    string tempPath = Application.StartupPath + "\\Temp";
+                                    string tempPath = Application.StartupPath + "\\Temp" + Thread.CurrentThread.ManagedThreadId;
                                     Directory.CreateDirectory(tempPath);
                                     tempPath = tempPath + "\\import.msg";
                                     objMail.SaveAs(tempPath, rdoSaveAsType.olMSG);
@@ -810,10 +823,10 @@ namespace BrabeLor
                                     {
                                         t.Delete();
                                     }
-                                    tempPath = Application.StartupPath + "\\Temp";
+                                    tempPath = Application.StartupPath + "\\Temp" + Thread.CurrentThread.ManagedThreadId;
                                     // Directory.Delete without recursion throws if anything is
-                                    // left in Temp; that exception is logged as a failed item even
-                                    // though the import has already been saved.
+                                    // left in the folder; that exception is logged as a failed
+                                    // item even though the import has already been saved.
                                     Directory.Delete(tempPath);
                                 }
                                 catch (Exception ex)
@@ -839,7 +852,9 @@ namespace BrabeLor
                             splitFolderReturnData.flag = true;
                             splitFolderReturnData.pstCnt = splitFolderReturnData.pstCnt + 1;
                             // A full file always leads to a new one with the next number, and the
-                            // same folder path is rebuilt in it via createPST and findFolder.
+                            // same folder path is rebuilt in it via createPST and findFolder; the
+                            // full file's session is logged off first.
+                            createPstReturnData.objRDOTempSession.Logoff();
                             createPstReturnData = createPST(objFolder, splitFolderReturnData.pstCnt, p_bIsUnicode, true);
                             splitFolderReturnData.createNewPst = false;
                             splitFolderReturnData.folderPSTName = createPstReturnData.folderPSTName;
@@ -940,27 +955,30 @@ namespace BrabeLor
 
                 if (strFolderPath != string.Empty)
                 {
-                    // @"\n" is the two characters backslash and n, not a newline; the same
-                    // replacements as addCompareTableColumns are applied so the keys match.
-                    if (strFolderPath.Contains(@"\n"))
+                    // Line breaks and commas become "_", the same replacements as
+                    // addCompareTableColumns, so the keys match.
+                    if (strFolderPath.Contains("\n"))
                     {
-                        strFolderPath = strFolderPath.Replace(@"\n", @"_");
+                        strFolderPath = strFolderPath.Replace("\n", @"_");
                     }
                     if (strFolderPath.Contains(@","))
                     {
                         strFolderPath = strFolderPath.Replace(@",", @"_");
                     }
-                    if (strFolderPath.Contains(@"\r\n"))
+                    if (strFolderPath.Contains("\r"))
                     {
-                        strFolderPath = strFolderPath.Replace(@"\r\n", @"_");
+                        strFolderPath = strFolderPath.Replace("\r", @"_");
                     }
                 }
 
-                DataRow oRow = m_objCompareTable.Rows.Find(strFolderPath);
-
-                if (oRow != null)
+                lock (m_LockObject)
                 {
-                    oRow[folderPSTName] = objfolder.Items.Count;
+                    DataRow oRow = m_objCompareTable.Rows.Find(strFolderPath);
+
+                    if (oRow != null)
+                    {
+                        oRow[folderPSTName] = objfolder.Items.Count;
+                    }
                 }
             }
             catch (Exception ex)
@@ -998,6 +1016,9 @@ namespace BrabeLor
                     strFolNameFirst = strFolNameFirst.Substring(0, strFolNameFirst.IndexOf('\\'));
                 }
 
+                // Characters not allowed in file names are turned into underscores, as for the
+                // unnumbered files.
+                strFolNameFirst = Regex.Replace(strFolNameFirst, "[" + Regex.Escape(new string(IO.Path.GetInvalidFileNameChars())) + "]", "_");
                 string strPSTName = "PrinoVex_SplitPST_" + strFolNameFirst + "_" + p_iPSTCnt;
                 string strPSTNameFinal = strPSTName;
 
@@ -1007,8 +1028,8 @@ namespace BrabeLor
                 lock (this)
                 {
                     // When the numbered name is taken, the probe switches to a "Split_" name with
-                    // its own counter; the name first built is still returned as folderPSTName,
-                    // while the name actually used is returned as the last value.
+                    // its own counter; the name actually used is returned as folderPSTName, the
+                    // name first built as parentText.
                     if (createNewPst)
                     {
                         int iPSTCnt = 1;
@@ -1036,7 +1057,10 @@ namespace BrabeLor
                 {
                     // Only a newly created file gets a comparison column; the splitFolder paths
                     // call this with true.
-                    m_objCompareTable.Columns.Add(strPSTName, Type.GetType("System.Int32"));
+                    lock (m_LockObject)
+                    {
+                        m_objCompareTable.Columns.Add(strPSTName, Type.GetType("System.Int32"));
+                    }
                 }
                 Application.DoEvents();
 
@@ -1205,32 +1229,32 @@ namespace BrabeLor
 
                         if (sFolderName != string.Empty)
                         {
-                            if (sFolderName.Contains(@"\n"))
+                            if (sFolderName.Contains("\n"))
                             {
-                                sFolderName = sFolderName.Replace(@"\n", @"_");
+                                sFolderName = sFolderName.Replace("\n", @"_");
                             }
                             if (sFolderName.Contains(@","))
                             {
                                 sFolderName = sFolderName.Replace(@",", @"_");
                             }
-                            if (sFolderName.Contains(@"\r\n"))
+                            if (sFolderName.Contains("\r"))
                             {
-                                sFolderName = sFolderName.Replace(@"\r\n", @"_");
+                                sFolderName = sFolderName.Replace("\r", @"_");
                             }
                         }
                         if (strFolderPath1 != string.Empty)
                         {
-                            if (strFolderPath1.Contains(@"\n"))
+                            if (strFolderPath1.Contains("\n"))
                             {
-                                strFolderPath1 = strFolderPath1.Replace(@"\n", @"_");
+                                strFolderPath1 = strFolderPath1.Replace("\n", @"_");
                             }
                             if (strFolderPath1.Contains(@","))
                             {
                                 strFolderPath1 = strFolderPath1.Replace(@",", @"_");
                             }
-                            if (strFolderPath1.Contains(@"\r\n"))
+                            if (strFolderPath1.Contains("\r"))
                             {
-                                strFolderPath1 = strFolderPath1.Replace(@"\r\n", @"_");
+                                strFolderPath1 = strFolderPath1.Replace("\r", @"_");
                             }
                         }
 

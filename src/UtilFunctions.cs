@@ -297,9 +297,9 @@ namespace BrabeLor
                 }
                 if (folderPath != string.Empty)
                 {
-                    if (folderPath.Contains("\\n"))
+                    if (folderPath.Contains("\n"))
                     {
-                        folderPath = folderPath.Replace("\\n", "_");
+                        folderPath = folderPath.Replace("\n", "_");
                     }
                     // Commas become "_" just as they did when the source rows were built, so the
                     // lookup key still matches.
@@ -307,9 +307,9 @@ namespace BrabeLor
                     {
                         folderPath = folderPath.Replace(",", "_");
                     }
-                    if (folderPath.Contains("\\r\\n"))
+                    if (folderPath.Contains("\r"))
                     {
-                        folderPath = folderPath.Replace("\\r\\n", "_");
+                        folderPath = folderPath.Replace("\r", "_");
                     }
                 }
                 // Find relies on the FolderPath primary key set in InitialiseDatatable. A folder
@@ -392,32 +392,32 @@ namespace BrabeLor
                         // columns to the CSV report.
                         if (name != string.Empty)
                         {
-                            if (name.Contains("\\n"))
+                            if (name.Contains("\n"))
                             {
-                                name = name.Replace("\\n", "_");
+                                name = name.Replace("\n", "_");
                             }
                             if (name.Contains(","))
                             {
                                 name = name.Replace(",", "_");
                             }
-                            if (name.Contains("\\r\\n"))
+                            if (name.Contains("\r"))
                             {
-                                name = name.Replace("\\r\\n", "_");
+                                name = name.Replace("\r", "_");
                             }
                         }
                         if (folderPath != string.Empty)
                         {
-                            if (folderPath.Contains("\\n"))
+                            if (folderPath.Contains("\n"))
                             {
-                                folderPath = folderPath.Replace("\\n", "_");
+                                folderPath = folderPath.Replace("\n", "_");
                             }
                             if (folderPath.Contains(","))
                             {
                                 folderPath = folderPath.Replace(",", "_");
                             }
-                            if (folderPath.Contains("\\r\\n"))
+                            if (folderPath.Contains("\r"))
                             {
-                                folderPath = folderPath.Replace("\\r\\n", "_");
+                                folderPath = folderPath.Replace("\r", "_");
                             }
                         }
                         Application.DoEvents();
