@@ -35,6 +35,7 @@ namespace BrabeLor
         RDOFolder2 m_ObjDestFolder;
 
         RDOSession m_objRDOSession;
+        RDOSession m_objAfterRDOSession;
         RDOPstStore m_rdoBeforeDestPstStore;
         RDOPstStore m_rdoAfterDestPstStore;
 
@@ -300,7 +301,7 @@ namespace BrabeLor
             {
                 Application.DoEvents();
                 m_ObjSourceStore = f_objSourceStore;
-                m_DestinationPath = f_destPath;
+                m_DestinationPath = f_destPath.EndsWith("\\") ? f_destPath : f_destPath + "\\";
                 m_RDOSourceSession = f_rdoSourceSession;
 
                 // The values reach createDateTime in the order day, month, second, minute, hour,
@@ -309,8 +310,8 @@ namespace BrabeLor
                 strSelDate = m_UtilFunctionsControl.createDateTime(Convert.ToInt32(f_dtSelectedDate.Day), Convert.ToInt32(f_dtSelectedDate.Month), Convert.ToInt32(f_dtSelectedDate.Second), Convert.ToInt32(f_dtSelectedDate.Minute), Convert.ToInt32(f_dtSelectedDate.Hour), Convert.ToInt32(f_dtSelectedDate.Year));
 
                 // The destination path is joined to file names by plain string concatenation, for
-                // example m_DestinationPath + "ComparePST.csv". It therefore has to end with a
-                // path separator.
+                // example m_DestinationPath + "ComparePST.csv". It therefore ends with a
+                // backslash, added above when it has none.
                 if (!Directory.Exists(m_DestinationPath))
                 {
                     Directory.CreateDirectory(m_DestinationPath);
@@ -364,9 +365,10 @@ namespace BrabeLor
                     {
                         Message.objLogFile.Error(DateTime.Now.ToString() + "    ->  " + this.GetType().Name + "    ->  " + "SplitOld  ->  " + e.StackTrace + Environment.NewLine + e.Message);
                     }
+                    m_objAfterRDOSession.Logoff();
                 }
-                // If no folder had any items, m_objRDOSession is still null, so this call throws.
-                // That exception is caught below, and the finally block still runs.
+                // If no folder had items before the date, m_objRDOSession is still null, so this
+                // call throws. That exception is caught below, and the finally block still runs.
                 m_objRDOSession.Logoff();
                 
             }
@@ -482,20 +484,21 @@ namespace BrabeLor
                     m_befDatePSTName = m_pstName;
 
                     
-                    // A new session and a new LogonPstStore call are made for every folder that
-                    // has matching items. The "Before" file name depends only on the selected
-                    // date, so every folder opens the same file again. m_objRDOSession ends up
-                    // holding whichever session was opened last, and that session is the only one
-                    // logged off in SplitOld.
-                    m_objRDOSession = new RDOSession();
-                    if (f_bIsUnicode)
+                    // The "Before" file name depends only on the selected date, so the first
+                    // folder with matching items opens it in its own session, m_objRDOSession,
+                    // and later folders reuse that store. SplitOld logs the session off.
+                    if (m_rdoBeforeDestPstStore == null)
                     {
-                        Application.DoEvents();
-                        m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatUnicode, m_pstName);
-                    }
-                    else
-                    {
-                        m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatAnsi, m_pstName);
+                        m_objRDOSession = new RDOSession();
+                        if (f_bIsUnicode)
+                        {
+                            Application.DoEvents();
+                            m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatUnicode, m_pstName);
+                        }
+                        else
+                        {
+                            m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatAnsi, m_pstName);
+                        }
                     }
 
                     // The whole source folder tree is copied into the destination, and the table
@@ -528,8 +531,7 @@ namespace BrabeLor
                         m_demoCnt++;
                         try
                         {
-                            // If the indexer throws, mRDOMail keeps the item from the previous
-                            // iteration, and that item is passed to copyMail again. If the "as"
+                            // If the indexer throws, the item is logged and skipped. If the "as"
                             // cast gives null, copyMail's null dereference is caught and logged
                             // inside copyMail.
                             mRDOMail = mitemBeforeDate[i] as RDOMail;
@@ -537,14 +539,13 @@ namespace BrabeLor
                         catch (Exception e)
                         {
                             Message.objLogFile.Error(DateTime.Now.ToString() + "    ->  " + this.GetType().Name + "    ->  " + "splitBySelDateOldFormat    ->  " + e.StackTrace + Environment.NewLine + e.Message);
+                            continue;
                         }
                         copyMail(mRDOMail, m_ObjDestFolder);
                         iCnt++;
-                        // iCnt is not reset between the "Before" and "After" sections. The count
-                        // reported for the "After" file therefore continues from the "Before"
-                        // count for the same folder. For example, 3 items before and 2 items after
-                        // are reported as 4 and then 5. strPath is always an empty string here.
-                        itemCntByDateEvent(iCnt, m_ObjDestFolder.Name, strPath);
+                        // iCnt counts the items copied from this folder into this file; the
+                        // "After" section starts it again from 0.
+                        itemCntByDateEvent(iCnt, m_ObjDestFolder.Name, m_pstName);
                     }
                 }
 
@@ -554,17 +555,21 @@ namespace BrabeLor
                     m_pstName = "After_" + f_dtSelectedDate.Year.ToString() + "-" + f_dtSelectedDate.Month.ToString() + "-" + f_dtSelectedDate.Day.ToString();
                     strFileName = m_DestinationPath + m_pstName + ".pst";
                     m_aftDatePSTName = m_pstName;
-                    
+                    iCnt = 0;
 
 
-                    m_objRDOSession = new RDOSession();
-                    if (f_bIsUnicode)
+                    // Opened once, like the "Before" file, in its own session.
+                    if (m_rdoAfterDestPstStore == null)
                     {
-                        m_rdoAfterDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatUnicode, m_pstName);
-                    }
-                    else
-                    {
-                        m_rdoAfterDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatAnsi, m_pstName);
+                        m_objAfterRDOSession = new RDOSession();
+                        if (f_bIsUnicode)
+                        {
+                            m_rdoAfterDestPstStore = m_objAfterRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatUnicode, m_pstName);
+                        }
+                        else
+                        {
+                            m_rdoAfterDestPstStore = m_objAfterRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatAnsi, m_pstName);
+                        }
                     }
 
                     if (!m_isAfterFolderAdded)
@@ -577,7 +582,7 @@ namespace BrabeLor
                     labelEvent();
                     
                     m_objSourceFolder = (RDOFolder2)rdoStartFolder;
-                    m_ObjDestFolder = (RDOFolder2)findFolderThreadPool(m_objRDOSession, m_objSourceFolder, m_rdoAfterDestPstStore.Name, m_pstName, m_objSourceFolder.FolderPath, m_RDOSourceSession);
+                    m_ObjDestFolder = (RDOFolder2)findFolderThreadPool(m_objAfterRDOSession, m_objSourceFolder, m_rdoAfterDestPstStore.Name, m_pstName, m_objSourceFolder.FolderPath, m_RDOSourceSession);
                     Message.objLogFile.Debug("To be find Folder Path::" + m_objSourceFolder.FolderPath);
                     Message.objLogFile.Debug("Destination Folder Path found::" + m_ObjDestFolder.FolderPath);
 
@@ -598,20 +603,19 @@ namespace BrabeLor
                         catch (Exception e)
                         {
                             Message.objLogFile.Error(DateTime.Now.ToString() + "    ->  " + this.GetType().Name + "    ->  " + "splitBySelDateOldFormat    ->  " + e.StackTrace + Environment.NewLine + e.Message);
+                            continue;
                         }
                         copyMail(mRDOMail, m_ObjDestFolder);
                         iCnt++;
-                        itemCntByDateEvent(iCnt, m_ObjDestFolder.Name, strPath);
+                        itemCntByDateEvent(iCnt, m_ObjDestFolder.Name, m_pstName);
                     }
                 }
                 Application.DoEvents();
                 labelEvent();
                 // The percentage is the number of folders processed over the number of folders
-                // counted by getFolderCount. The root is processed but not counted, so the value
-                // can go past 100. For example, 10 counted subfolders plus the root gives 11/10,
-                // which is 110%. If the count is zero, the float division yields infinity or NaN,
-                // and the cast to int does not throw in C#.
-                float num = ((float)m_FolderCounter / m_iTotalFoldCnt) * 100;
+                // counted by getFolderCount plus the root, which is processed but not counted
+                // there. For example, the root and 10 subfolders give 11/11, which is 100%.
+                float num = ((float)m_FolderCounter / (m_iTotalFoldCnt + 1)) * 100;
                 m_percent = (int)num;
                 percentEvent();
                
@@ -630,7 +634,8 @@ namespace BrabeLor
                 // These message classes are copied directly with CopyTo. Every other class is
                 // first saved to a temporary .msg file and then imported into a new item of the
                 // destination folder's default type. All items share one fixed file under the
-                // application's startup folder, so each save overwrites the previous one.
+                // application's startup folder, so each save overwrites the previous one; it is
+                // deleted once imported.
                 if (rdoMail.MessageClass != "IPM.Note" && rdoMail.MessageClass != "IPM.Appointment" && rdoMail.MessageClass!="IPM.Task" && rdoMail.MessageClass!="IPM.TaskRequest.Accept" && rdoMail.MessageClass != "IPM.TaskRequest.Decline" && rdoMail.MessageClass != "IPM.TaskRequest" && rdoMail.MessageClass != "IPM.TaskRequest.Update" && rdoMail.MessageClass != "IPM.Contact")
                 {
                     string path = Application.StartupPath + "\\import.msg";
@@ -640,6 +645,7 @@ namespace BrabeLor
                     RDOMail m_RDOMail = objDestFolder.Items.Add(objDestFolder.DefaultItemType);
                     m_RDOMail.Import(path, rdoSaveAsType.olMSG);
                     m_RDOMail.Save();
+                    File.Delete(path);
                 }                    
                 else
                     rdoMail.CopyTo(objDestFolder);
@@ -760,11 +766,12 @@ namespace BrabeLor
             Application.DoEvents();
             try
             {
-                // Any top-level folders already in the destination root are deleted first, so the
-                // copied tree does not sit next to the folders a new file starts with.
-                foreach (RDOFolder folder in f_destRootFolder.Folders)
+                // Any top-level folders already in the destination root are deleted first, from
+                // the last one back, so the copied tree does not sit next to the folders a new
+                // file starts with.
+                for (int n = f_destRootFolder.Folders.Count; n >= 1; n--)
                 {
-                    folder.Delete();
+                    f_destRootFolder.Folders[n].Delete();
                 }
 
                 foreach (RDOFolder folder in f_startFolder.Folders)

@@ -211,10 +211,10 @@ namespace BrabeLor
                 //Long value for total size required for splitting Folder by Size.
                 long lSizeToSplit = f_selSize;
                 
-                // The destination path is later joined to file names with no separator added. It
-                // must end with a backslash, e.g. "c:\data\Output\" gives
-                // "c:\data\Output\PST_1.pst".
-                m_destFolderPath = f_destPSTPath;
+                // The destination path is later joined to file names with no separator added, so
+                // a backslash is added when it has none: "c:\data\Output" and "c:\data\Output\"
+                // both give "c:\data\Output\PST_1.pst".
+                m_destFolderPath = f_destPSTPath.EndsWith("\\") ? f_destPSTPath : f_destPSTPath + "\\";
                 
                 //For creating Directory in the specified path if not exists
                 if (!Directory.Exists(f_destPSTPath))
@@ -258,6 +258,8 @@ namespace BrabeLor
                     // The value returned from each top-level folder is passed on to the next one.
                     lSizeToSplit = splitBySizeWithStructure(rdoFolder, m_destFolderPath, lSizeToSplit, f_bIsUnicode);
                 }
+                // The last file's session is logged off once every folder is done.
+                m_objRDOSession.Logoff();
 
                 Application.DoEvents();
             }
@@ -309,6 +311,12 @@ namespace BrabeLor
                 m_pstName = sPSTName + ".pst";
                 m_CurrentPSTPath = strDestPSTPath;
 
+                // The previous file's session is logged off before the next file is opened.
+                if (m_objRDOSession != null)
+                {
+                    m_objRDOSession.Logoff();
+                }
+
                 if (f_bIsUnicode == true)
                 {
                     // Each new file gets its own Redemption session. m_objRDOSession then points
@@ -334,11 +342,11 @@ namespace BrabeLor
 
                     m_pstList.Add(f_strPSTName);
 
-                    // The default folders a new store creates under its root are deleted.
-                    // findFolder then recreates only the source's structure.
-                    foreach (RDOFolder objRDOFolder in m_objDestFolderStore.IPMRootFolder.Folders)
+                    // The default folders a new store creates under its root are deleted, from the
+                    // last one back. findFolder then recreates only the source's structure.
+                    for (int index = m_objDestFolderStore.IPMRootFolder.Folders.Count; index >= 1; index--)
                     {
-                        objRDOFolder.Delete();
+                        m_objDestFolderStore.IPMRootFolder.Folders[index].Delete();
                     }
 
                     Application.DoEvents();
@@ -397,9 +405,9 @@ namespace BrabeLor
                 // into its column.
                 m_UtilFunctionControl.AddCountOfSubFolderForSingleCopy((RDOFolder2)m_objDestFolderStore.IPMRootFolder, "PST_" + m_iPstCnt.ToString(), ref m_objCompareTable);
 
-                // Progress is the number of folders visited over the total from getFolderCount.
-                // For example, 3 of 12 gives 25.
-                float per = ((float)(m_iFoldCnt)) / ((float)m_iTotalFoldCnt) * 100;
+                // Progress is the number of folders visited over the total from getFolderCount
+                // plus the root folder. For example, 3 of 12 gives 25.
+                float per = ((float)(m_iFoldCnt)) / ((float)m_iTotalFoldCnt + 1) * 100;
                 m_percent = (int)per;
 
                 percentEvent();
@@ -454,9 +462,9 @@ namespace BrabeLor
 
                 Application.DoEvents(); 
 
-                // Items are addressed from 1, so the position reported to the status view is one
-                // past the index. Item 3 is reported as 4.
-                intCurrentItem = intIndex + 1;
+                // Items are addressed from 1, so the position reported to the status view is the
+                // index itself. Item 3 is reported as 3.
+                intCurrentItem = intIndex;
                 //Getting size of the Source Mail
                 f_size = f_objFolder.Items[intIndex].Size;
                 // Redemption gives the size in bytes. From here on all size values are in KB, and
@@ -497,7 +505,7 @@ namespace BrabeLor
                         if (objSourceMail.MessageClass != "IPM.Note" && objSourceMail.MessageClass != "IPM.Appointment" && objSourceMail.MessageClass != "IPM.Task" && objSourceMail.MessageClass != "IPM.TaskRequest.Accept" && objSourceMail.MessageClass != "IPM.TaskRequest.Decline" && objSourceMail.MessageClass != "IPM.TaskRequest" && objSourceMail.MessageClass != "IPM.TaskRequest.Update" && objSourceMail.MessageClass != "IPM.Contact")
                         {
                             // Every item uses the same temporary file under the startup folder, so
-                            // each save overwrites the one before.
+                            // each save overwrites the one before; it is deleted once imported.
                             strSaveDest = Application.StartupPath + "\\import.msg";
                             objSourceMail.SaveAs(strSaveDest, Redemption.rdoSaveType.olMSG);
 
@@ -511,6 +519,7 @@ namespace BrabeLor
                                 // Save the mail
                                 objCopyMail.Save();
                             }
+                            File.Delete(strSaveDest);
                         }
                         else
                             objSourceMail.CopyTo(m_objDestFolder);

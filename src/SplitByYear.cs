@@ -92,8 +92,8 @@ namespace BrabeLor
             try
             {
                 Application.DoEvents();
-                // The report file name is appended directly, so the destination path must already
-                // end with a directory separator.
+                // The report file name is appended directly; SplitYear makes the destination path
+                // end with a backslash.
                 SplitStatusControl.HideProgressBar(m_objCompareTable, m_DestinationPath + "ComparePST.csv");
             }
             catch (Exception ex)
@@ -172,7 +172,7 @@ namespace BrabeLor
                 // the maximum the count is zero or negative and the year loop does not run.
                 m_siNumBusy = ((MaximumYear - MinimumYear) + 1);
                 m_itotalYearCnt = (MaximumYear - MinimumYear) + 1;
-                m_DestinationPath = f_destPSTPath;
+                m_DestinationPath = f_destPSTPath.EndsWith("\\") ? f_destPSTPath : f_destPSTPath + "\\";
                 if (!Directory.Exists(m_DestinationPath))
                 {
                     Directory.CreateDirectory(m_DestinationPath);
@@ -184,8 +184,10 @@ namespace BrabeLor
                 for (int i = MinimumYear; i <= MaximumYear; i++)
                 {
                     // Reset per year so the folder tree and report column are created once for
-                    // each year's file, on the first folder that has items for that year.
+                    // each year's file, on the first folder that has items for that year, and a
+                    // year without items opens no store.
                     m_isFolderAdded = false;
+                    m_DestPstStore = null;
                     m_FolderCounter = 0;
                     // The root folder is handled first, then each top-level folder recursively
                     // with its subfolders.
@@ -329,7 +331,12 @@ namespace BrabeLor
                         m_pstName = "pst_" + f_currYear;
                         destm = m_DestinationPath + m_pstName + ".pst";
                         // A new session and store are opened for each folder that has items, all
-                        // pointing at the same year's file.
+                        // pointing at the same year's file; the previous session is logged off
+                        // first.
+                        if (m_objRDOSession != null)
+                        {
+                            m_objRDOSession.Logoff();
+                        }
                         m_objRDOSession = new RDOSessionClass();
 
                         if (f_bIsUnicode)
@@ -369,18 +376,18 @@ namespace BrabeLor
                             }
                             try
                             {
-                                // If the lookup fails, the item from the previous pass is used
-                                // again.
+                                // If the lookup fails, the item is logged and skipped.
                                 objRDOMail = restricted[j];
                             }
                             catch (Exception I)
                             {
                                 Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByyear    ->  splitBySelYearOldFormatExec" + I.StackTrace + Environment.NewLine + I.Message);
+                                continue;
                             }
                             copyMail(objRDOMail, m_ObjDestFolder);
                             i = i + 1;
                             // Reports the running count of items copied from this folder.
-                            this.itemCountByYearEvent(i, m_ObjDestFolder.Name, destem);
+                            this.itemCountByYearEvent(i, m_ObjDestFolder.Name, m_pstName);
                         }
                     }
                     else
@@ -441,11 +448,11 @@ namespace BrabeLor
             try
             {
                 string folderName;
-                // Removes any folders already in the destination root so the copied tree does not
-                // add to an earlier one.
-                foreach (RDOFolder subFolder in f_destRootFolder.Folders)
+                // Removes any folders already in the destination root, from the last one back, so
+                // the copied tree does not add to an earlier one.
+                for (int itr = f_destRootFolder.Folders.Count; itr >= 1; itr--)
                 {
-                    subFolder.Delete();
+                    f_destRootFolder.Folders[itr].Delete();
                 }
                 foreach (Redemption.RDOFolder subFolder in f_startFolder.Folders)
                 {
@@ -639,13 +646,15 @@ namespace BrabeLor
                 // default type.
                 if ((rdoMail.MessageClass != "IPM.Note") && (rdoMail.MessageClass != "IPM.Appointment") && (rdoMail.MessageClass != "IPM.Task") && (rdoMail.MessageClass != "IPM.TaskRequest.Accept") && (rdoMail.MessageClass != "IPM.TaskRequest.Decline") && (rdoMail.MessageClass != "IPM.TaskRequest") && (rdoMail.MessageClass != "IPM.TaskRequest.Update") && (rdoMail.MessageClass != "IPM.Contact"))
                 {
-                    // The same temporary file in the startup folder is overwritten for each item.
+                    // The same temporary file in the startup folder is overwritten for each item,
+                    // and deleted once imported.
                     string strTemporaryPath = Application.StartupPath + "\\import.msg";
                     rdoMail.SaveAs(strTemporaryPath, Redemption.rdoSaveAsType.olMSG);
                     Redemption.RDOMail rdCopyMail;
                     rdCopyMail = objDestFolder.Items.Add(objDestFolder.DefaultItemType);
                     rdCopyMail.Import(strTemporaryPath, Redemption.rdoSaveAsType.olMSG);
                     rdCopyMail.Save();
+                    File.Delete(strTemporaryPath);
                 }
                 else
                 {

@@ -78,6 +78,15 @@ namespace SplitPST.Tests
             Assert.Equal(new[] { "m4", "m5" }, Read(Output("PST_2.pst"))["Inbox"]);
             Assert.False(File.Exists(Output("PST_3.pst")));
             Assert.Equal("Inbox,\\\\\\Inbox,6,3,2", File.ReadAllLines(Output("ComparePST.csv"))[2]);
+
+            // A destination without a closing backslash, as in the method's example, gets one.
+            string plain = Path.Combine(m_dir, "plain");
+            using (new Alerts())
+            {
+                new SplitBySize(new SplitStatus()).splitBySize(plain, 20, true, store, session);
+            }
+            Assert.Equal(new[] { "m1", "m2", "m3" }, Read(Path.Combine(plain, "PST_1.pst"))["Inbox"]);
+            Assert.True(File.Exists(Path.Combine(plain, "ComparePST.csv")));
         }
 
         [Fact]
