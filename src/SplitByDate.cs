@@ -367,9 +367,12 @@ namespace BrabeLor
                     }
                     m_objAfterRDOSession.Logoff();
                 }
-                // If no folder had items before the date, m_objRDOSession is still null, so this
-                // call throws. That exception is caught below, and the finally block still runs.
-                m_objRDOSession.Logoff();
+                // If no folder had items before the date, m_objRDOSession is still null and there
+                // is no session to log off.
+                if (m_objRDOSession != null)
+                {
+                    m_objRDOSession.Logoff();
+                }
                 
             }
             catch (Exception e)
