@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace BrabeLor
 {
@@ -9,7 +8,6 @@ namespace BrabeLor
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [STAThread]
         static void Main()
         {

@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace BrabeLor
@@ -61,7 +60,6 @@ namespace BrabeLor
         /// Constructor of the SplitByYear class.
         /// </summary>
         /// <param name="f_SplitStatusControl"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SplitByYear(SplitStatus f_SplitStatusControl)
         {
             // Created before any split so the report handler can always receive a table, even when
@@ -79,14 +77,12 @@ namespace BrabeLor
             this.itemCountByYearEvent += new UpdateItemCountByYear(this.incrementItemCountByYear);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void incrementItemCountByYear(long itemCount, string folderName, string pstName)
         {
             Application.DoEvents();
             SplitStatusControl.UpdateItemCntByDate(itemCount, folderName, pstName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SplitByYear_hideProgressBarEvent()
         {
             try
@@ -102,7 +98,6 @@ namespace BrabeLor
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void updateLabels()
         {
             try
@@ -116,7 +111,6 @@ namespace BrabeLor
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void updateProgressBarValue()
         {
             try
@@ -144,7 +138,6 @@ namespace BrabeLor
         /// <param name="f_minYear"></param>
         /// <param name="f_objSourceStore"></param>
         /// <param name="objrdoSession"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SplitYear(string f_destPSTPath, bool f_bIsUnicode, string f_maxYear, string f_minYear, Redemption.RDOPstStore f_objSourceStore, Redemption.RDOSession objrdoSession)
         {
             int MinimumYear = 0;
@@ -244,7 +237,6 @@ namespace BrabeLor
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void getFolderCount(Redemption.RDOFolder startFolder)
         {
             try
@@ -273,7 +265,6 @@ namespace BrabeLor
         /// <param name="f_storeName">Current Store Name</param>
         /// <param name="f_bIsUnicode">Output PST type</param>
         /// <param name="f_currYear">Year to split</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void splitBySelYearOldFormatExec(Redemption.RDOFolder f_startFolder, string f_storeName, bool f_bIsUnicode, string f_currYear)
         {
             try
@@ -416,7 +407,6 @@ namespace BrabeLor
         /// <param name="f_storeName">Current Store Name</param>
         /// <param name="f_bIsUnicode">Output PST type</param>
         /// <param name="f_currYear">Year to split</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void splitBySelYearOldFormat(Redemption.RDOFolder f_startFolder, string f_storeName, bool f_bIsUnicode, string f_currYear)
         {
             try
@@ -442,7 +432,6 @@ namespace BrabeLor
         /// </summary>
         /// <param name="f_startFolder">Start folder value from source</param>
         /// <param name="f_destRootFolder">Start folder value from destination</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void addFolders(Redemption.RDOFolder f_startFolder, Redemption.RDOFolder2 f_destRootFolder)
         {
             try
@@ -521,7 +510,6 @@ namespace BrabeLor
         /// <param name="folderPath"></param>
         /// <param name="rdoSourceSession"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal Redemption.RDOFolder findFolderThreadPool(Redemption.RDOSession rdoSession, Redemption.RDOFolder2 rdoSourceFolder, string sourceStoreName, string destStoreName, string folderPath, Redemption.RDOSession rdoSourceSession)
         {
             Redemption.RDOFolder folder = null;
@@ -636,7 +624,6 @@ namespace BrabeLor
         /// </summary>
         /// <param name="rdoMail">Source RDO Mail</param>
         /// <param name="objDestFolder">Destination Folder</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void copyMail(Redemption.RDOMail rdoMail, Redemption.RDOFolder2 objDestFolder)
         {
             try
