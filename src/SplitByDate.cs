@@ -496,11 +496,11 @@ namespace BrabeLor
                         if (f_bIsUnicode)
                         {
                             Application.DoEvents();
-                            m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatUnicode, m_pstName);
+                            m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoStoreType.olStoreUnicode, m_pstName);
                         }
                         else
                         {
-                            m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatAnsi, m_pstName);
+                            m_rdoBeforeDestPstStore = m_objRDOSession.LogonPstStore(strFileName, rdoStoreType.olStoreANSI, m_pstName);
                         }
                     }
 
@@ -567,11 +567,11 @@ namespace BrabeLor
                         m_objAfterRDOSession = new RDOSession();
                         if (f_bIsUnicode)
                         {
-                            m_rdoAfterDestPstStore = m_objAfterRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatUnicode, m_pstName);
+                            m_rdoAfterDestPstStore = m_objAfterRDOSession.LogonPstStore(strFileName, rdoStoreType.olStoreUnicode, m_pstName);
                         }
                         else
                         {
-                            m_rdoAfterDestPstStore = m_objAfterRDOSession.LogonPstStore(strFileName, rdoMsgFileFormat.rdoFileFormatAnsi, m_pstName);
+                            m_rdoAfterDestPstStore = m_objAfterRDOSession.LogonPstStore(strFileName, rdoStoreType.olStoreANSI, m_pstName);
                         }
                     }
 

@@ -368,14 +368,12 @@ namespace BrabeLor
                         if (m_bIsUnicode)
                         {
                             rdoTempSession = new RDOSession();
-                            // The second argument to LogonPstStore picks the file format: 2 when
-                            // Unicode was chosen, 3 otherwise.
-                            rdoDestStore = rdoTempSession.LogonPstStore(pstPath,2, pstName);
+                            rdoDestStore = rdoTempSession.LogonPstStore(pstPath, rdoStoreType.olStoreUnicode, pstName);
                         }
                         else
                         {
                             rdoTempSession = new RDOSession();
-                            rdoDestStore = rdoTempSession.LogonPstStore(pstPath, 3, pstName);
+                            rdoDestStore = rdoTempSession.LogonPstStore(pstPath, rdoStoreType.olStoreANSI, pstName);
                         }
                     }
                     // Every destination file adds one Int32 column named after it; adding a name
@@ -1044,12 +1042,13 @@ namespace BrabeLor
                     if (p_bIsUnicode)
                     {
                         objDestSession = new RDOSession();
-                        objDestStore = objDestSession.LogonPstStore(strPath, 2, strPSTName);
+                        objDestStore = objDestSession.LogonPstStore(strPath, rdoStoreType.olStoreUnicode, strPSTName);
                     }
                     else
                     {
                         objDestSession = new RDOSession();
-                        objDestStore = objDestSession.LogonPstStore(strPath, 3, strPSTName);
+                        objDestStore = objDestSession.LogonPstStore(strPath, rdoStoreType.olStoreANSI, strPSTName)
+;
                     }
                 }
 

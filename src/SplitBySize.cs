@@ -507,7 +507,7 @@ namespace BrabeLor
                             // Every item uses the same temporary file under the startup folder, so
                             // each save overwrites the one before; it is deleted once imported.
                             strSaveDest = Application.StartupPath + "\\import.msg";
-                            objSourceMail.SaveAs(strSaveDest, Redemption.rdoSaveType.olMSG);
+                            objSourceMail.SaveAs(strSaveDest, Redemption.rdoSaveAsType.olMSG);
 
                             // Adding, importing and saving is done under the lock so that the
                             // shared destination folder and temp file are used by one item at a
@@ -515,7 +515,7 @@ namespace BrabeLor
                             lock (m_LockObject)
                             {
                                 objCopyMail = m_objDestFolder.Items.Add(m_objDestFolder.DefaultItemType);
-                                objCopyMail.Import(strSaveDest, Redemption.rdoSaveType.olMSG);
+                                objCopyMail.Import(strSaveDest, Redemption.rdoSaveAsType.olMSG);
                                 // Save the mail
                                 objCopyMail.Save();
                             }

@@ -40,26 +40,9 @@ namespace Redemption
     }
 
     /// <summary>
-    /// Store formats for RDOSession.LogonPstStore, under their other names.
-    /// </summary>
-    public enum rdoMsgFileFormat
-    {
-        rdoFileFormatUnicode = 2,
-        rdoFileFormatAnsi = 3
-    }
-
-    /// <summary>
     /// File type for RDOMail.SaveAs and RDOMail.Import.
     /// </summary>
     public enum rdoSaveAsType
-    {
-        olMSG = 3
-    }
-
-    /// <summary>
-    /// File type for RDOMail.SaveAs and RDOMail.Import, under its other name.
-    /// </summary>
-    public enum rdoSaveType
     {
         olMSG = 3
     }

@@ -27,7 +27,7 @@ namespace Redemption
         /// already open in this process gives the same store.
         /// </summary>
         /// <param name="Path">Store file path</param>
-        /// <param name="Format">rdoStoreType or rdoMsgFileFormat (2 Unicode, 3 ANSI) of a new file; null is Unicode</param>
+        /// <param name="Format">rdoStoreType of a new file; null is Unicode</param>
         /// <param name="DisplayName">Name the store takes when given</param>
         /// <param name="Password">Not used</param>
         /// <param name="Encryption">Not used</param>
