@@ -622,32 +622,32 @@ namespace BrabeLor
                     sName = sName.Replace("%5C", @"\");
                     m_objDestFolder = (RDOFolder2)destRootFolder.Folders.Add(sName, null);
                     //mail items
-                    if (objFolder.DefaultItemType == 0)
+                    if (objFolder.DefaultItemType == (int)rdoItemType.olMailItem)
                     {
                         m_objDestFolder.SetAsDefaultFolder((int)rdoDefaultFolders.olFolderInbox);
                     }
                     //appointment items
-                    if (objFolder.DefaultItemType == 1)
+                    if (objFolder.DefaultItemType == (int)rdoItemType.olAppointmentItem)
                     {
                         m_objDestFolder.SetAsDefaultFolder((int)rdoDefaultFolders.olFolderCalendar);
                     }
                     //contact items
-                    if (objFolder.DefaultItemType == 2)
+                    if (objFolder.DefaultItemType == (int)rdoItemType.olContactItem)
                     {
                         m_objDestFolder.SetAsDefaultFolder((int)rdoDefaultFolders.olFolderContacts);
                     }
                     //task items
-                    if (objFolder.DefaultItemType == 3)
+                    if (objFolder.DefaultItemType == (int)rdoItemType.olTaskItem)
                     {
                         m_objDestFolder.SetAsDefaultFolder((int)rdoDefaultFolders.olFolderTasks);
                     }
                     //journal items
-                    if (objFolder.DefaultItemType == 4)
+                    if (objFolder.DefaultItemType == (int)rdoItemType.olJournalItem)
                     {
                         m_objDestFolder.SetAsDefaultFolder((int)rdoDefaultFolders.olFolderJournal);
                     }
                     //note items
-                    if (objFolder.DefaultItemType == 5)
+                    if (objFolder.DefaultItemType == (int)rdoItemType.olNoteItem)
                     {
                         m_objDestFolder.SetAsDefaultFolder((int)rdoDefaultFolders.olFolderNotes);
                     }
@@ -793,22 +793,22 @@ namespace BrabeLor
                         sName = sName.Replace("%5C", @"\");
                         switch (iDefaultFolderType)
                         {
-                            case 0:
+                            case (int)rdoItemType.olMailItem:
                                 objDestFolder = objNewFolder.Folders.Add(sName, rdoDefaultFolders.olFolderInbox);
                                 break;
-                            case 1:
+                            case (int)rdoItemType.olAppointmentItem:
                                 objDestFolder = objNewFolder.Folders.Add(sName, rdoDefaultFolders.olFolderCalendar);
                                 break;
-                            case 2:
+                            case (int)rdoItemType.olContactItem:
                                 objDestFolder = objNewFolder.Folders.Add(sName, rdoDefaultFolders.olFolderContacts);
                                 break;
-                            case 3:
+                            case (int)rdoItemType.olTaskItem:
                                 objDestFolder = objNewFolder.Folders.Add(sName, rdoDefaultFolders.olFolderTasks);
                                 break;
-                            case 4:
+                            case (int)rdoItemType.olJournalItem:
                                 objDestFolder = objNewFolder.Folders.Add(sName, rdoDefaultFolders.olFolderJournal);
                                 break;
-                            case 5:
+                            case (int)rdoItemType.olNoteItem:
                                 objDestFolder = objNewFolder.Folders.Add(sName, rdoDefaultFolders.olFolderNotes);
                                 break;
                             // An unknown item type falls back to a mail folder. A failure here

@@ -297,16 +297,16 @@ namespace BrabeLor
                     // by their own start, creation or received date.
                     switch (folder.DefaultItemType)
                     {
-                        case 1:
+                        case (int)rdoItemType.olAppointmentItem:
                             fieldName = "Start";
                             break;
-                        case 3:
+                        case (int)rdoItemType.olTaskItem:
                             fieldName = "StartDate";
                             break;
-                        case 2:
+                        case (int)rdoItemType.olContactItem:
                             fieldName = "CreationTime";
                             break;
-                        case 4:
+                        case (int)rdoItemType.olJournalItem:
                             fieldName = "Start";
                             break;
 
@@ -455,23 +455,23 @@ namespace BrabeLor
                     // types become mail folders.
                     switch (subFolder.DefaultItemType)
                     {
-                        case 0:
+                        case (int)rdoItemType.olMailItem:
                             m_ObjDestFolder = (Redemption.RDOFolder2)f_destRootFolder.Folders.Add(folderName, Redemption.rdoDefaultFolders.olFolderInbox);
                             break;
-                        case 1:
+                        case (int)rdoItemType.olAppointmentItem:
                             m_ObjDestFolder = (Redemption.RDOFolder2)f_destRootFolder.Folders.Add(folderName, Redemption.rdoDefaultFolders.olFolderCalendar);
 
                             break;
-                        case 2:
+                        case (int)rdoItemType.olContactItem:
                             m_ObjDestFolder = (Redemption.RDOFolder2)f_destRootFolder.Folders.Add(folderName, Redemption.rdoDefaultFolders.olFolderContacts);
                             break;
-                        case 3:
+                        case (int)rdoItemType.olTaskItem:
                             m_ObjDestFolder = (Redemption.RDOFolder2)f_destRootFolder.Folders.Add(folderName, Redemption.rdoDefaultFolders.olFolderTasks);
                             break;
-                        case 4:
+                        case (int)rdoItemType.olJournalItem:
                             m_ObjDestFolder = (Redemption.RDOFolder2)f_destRootFolder.Folders.Add(folderName, Redemption.rdoDefaultFolders.olFolderJournal);
                             break;
-                        case 5:
+                        case (int)rdoItemType.olNoteItem:
                             m_ObjDestFolder = (Redemption.RDOFolder2)f_destRootFolder.Folders.Add(folderName, Redemption.rdoDefaultFolders.olFolderNotes);
                             break;
                         default:
@@ -584,22 +584,22 @@ namespace BrabeLor
                         tempFolderName = tempFolderName.Replace("%5C", "\\");
                         switch (type)
                         {
-                            case 0:
+                            case (int)rdoItemType.olMailItem:
                                 folder = parentFolder.Folders.Add(tempFolderName, Redemption.rdoDefaultFolders.olFolderInbox);
                                 break;
-                            case 1:
+                            case (int)rdoItemType.olAppointmentItem:
                                 folder = parentFolder.Folders.Add(tempFolderName, Redemption.rdoDefaultFolders.olFolderCalendar);
                                 break;
-                            case 2:
+                            case (int)rdoItemType.olContactItem:
                                 folder = parentFolder.Folders.Add(tempFolderName, Redemption.rdoDefaultFolders.olFolderContacts);
                                 break;
-                            case 3:
+                            case (int)rdoItemType.olTaskItem:
                                 folder = parentFolder.Folders.Add(tempFolderName, Redemption.rdoDefaultFolders.olFolderTasks);
                                 break;
-                            case 4:
+                            case (int)rdoItemType.olJournalItem:
                                 folder = parentFolder.Folders.Add(tempFolderName, Redemption.rdoDefaultFolders.olFolderJournal);
                                 break;
-                            case 5:
+                            case (int)rdoItemType.olNoteItem:
                                 folder = parentFolder.Folders.Add(tempFolderName, Redemption.rdoDefaultFolders.olFolderNotes);
                                 break;
                             default:
