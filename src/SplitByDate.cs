@@ -307,7 +307,7 @@ namespace BrabeLor
                 // The values reach createDateTime in the order day, month, second, minute, hour,
                 // year, so this call has to match that helper's parameter order. The resulting
                 // string is what goes between the quotes in the Restrict filters.
-                strSelDate = m_UtilFunctionsControl.createDateTime(Convert.ToInt32(f_dtSelectedDate.Day), Convert.ToInt32(f_dtSelectedDate.Month), Convert.ToInt32(f_dtSelectedDate.Second), Convert.ToInt32(f_dtSelectedDate.Minute), Convert.ToInt32(f_dtSelectedDate.Hour), Convert.ToInt32(f_dtSelectedDate.Year));
+                strSelDate = m_UtilFunctionsControl.createDateTime(f_dtSelectedDate.Day, f_dtSelectedDate.Month, f_dtSelectedDate.Second, f_dtSelectedDate.Minute, f_dtSelectedDate.Hour, f_dtSelectedDate.Year);
 
                 // The destination path is joined to file names by plain string concatenation, for
                 // example m_DestinationPath + "ComparePST.csv". It therefore ends with a
@@ -331,7 +331,7 @@ namespace BrabeLor
                 // runs from 1 to Count inclusive.
                 for (int i = 1; i <= m_ObjSourceStore.IPMRootFolder.Folders.Count; i++)
                 {
-                    m_ObjStartFolder = m_ObjSourceStore.IPMRootFolder.Folders[i] as RDOFolder;
+                    m_ObjStartFolder = m_ObjSourceStore.IPMRootFolder.Folders[i];
                     splitBySelDateOldFormat(m_ObjStartFolder, m_ObjSourceStore.Name, f_isUnicode, f_dtSelectedDate, strSelDate);
                 }
 
@@ -409,7 +409,7 @@ namespace BrabeLor
                 // is logged here and stops only the remaining siblings at that level.
                 for (int n = 1; n <= f_startFolder.Folders.Count; n++)
                 {
-                    rdoFolder = f_startFolder.Folders[n] as RDOFolder;
+                    rdoFolder = f_startFolder.Folders[n];
                     splitBySelDateOldFormat(rdoFolder, f_storeName, f_bIsUnicode, f_dtSelectedDate, f_strSelDate);
                 }
             }
@@ -429,7 +429,6 @@ namespace BrabeLor
         private void splitBySelDateOldFormatExec(RDOFolder f_startFolder, string f_storeName, bool f_bIsUnicode, DateTime f_dtSelectedDate, string f_strSelDate)
         {
             string strFileName = "";
-            string strPath = "";
             int iCnt = 0;
             RDOItems mitemBeforeDate, mitemAfterDate;
             RDOMail mRDOMail = null;
@@ -510,7 +509,7 @@ namespace BrabeLor
                     if (!m_isBeforeFolderAdded)
                     {
                         Application.DoEvents();
-                        addFolders((RDOFolder)m_ObjSourceStore.IPMRootFolder, (RDOFolder2)m_rdoBeforeDestPstStore.IPMRootFolder);
+                        addFolders(m_ObjSourceStore.IPMRootFolder, (RDOFolder2)m_rdoBeforeDestPstStore.IPMRootFolder);
                         m_objCompareTable.Columns.Add(this.m_pstName, typeof(Int32));
                         m_isBeforeFolderAdded = true;
                     }
@@ -578,7 +577,7 @@ namespace BrabeLor
                     if (!m_isAfterFolderAdded)
                     {
                         Application.DoEvents();
-                        addFolders((RDOFolder)m_ObjSourceStore.IPMRootFolder, (RDOFolder2)m_rdoAfterDestPstStore.IPMRootFolder);
+                        addFolders(m_ObjSourceStore.IPMRootFolder, (RDOFolder2)m_rdoAfterDestPstStore.IPMRootFolder);
                         m_objCompareTable.Columns.Add(this.m_pstName, typeof(Int32));
                         m_isAfterFolderAdded = true;
                     }
@@ -747,7 +746,7 @@ namespace BrabeLor
                         {
                             if (folder.Folders.Count > 0)
                             {
-                                findFolderRecur((RDOFolder)folder, sourceFolderPath);
+                                findFolderRecur(folder, sourceFolderPath);
                             }
                         }
                     }

@@ -6,7 +6,6 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using IO = System.IO;
 using log4net;
 using Redemption;
 using Microsoft.Win32;
@@ -336,7 +335,7 @@ namespace BrabeLor
                     string pstName = "PrinoVex_SplitPST_" + folder.Name;
                     // Characters not allowed in file names are turned into underscores, so "A/B"
                     // gives "PrinoVex_SplitPST_A_B".
-                    char[] PSTinvalids = IO.Path.GetInvalidFileNameChars();
+                    char[] PSTinvalids = Path.GetInvalidFileNameChars();
                     String strUnsafePSTPathChars = Regex.Escape(new string(PSTinvalids));
                     pstName = Regex.Replace(pstName, "[" + strUnsafePSTPathChars + "]", "_");
                     this.pstName = pstName;
@@ -381,7 +380,7 @@ namespace BrabeLor
                     // method. Work items change the table under m_LockObject, one at a time.
                     lock (m_LockObject)
                     {
-                        m_objCompareTable.Columns.Add(pstName, Type.GetType("System.Int32"));
+                        m_objCompareTable.Columns.Add(pstName, typeof(int));
                     }
 
                     Application.DoEvents();
@@ -488,7 +487,7 @@ namespace BrabeLor
                     Application.DoEvents();
 
                     string pstName = "PrinoVex_SplitPST_" + folder.Name;
-                    char[] PSTinvalids = IO.Path.GetInvalidFileNameChars();
+                    char[] PSTinvalids = Path.GetInvalidFileNameChars();
                     String strUnsafePSTPathChars = Regex.Escape(new string(PSTinvalids));
                     pstName = Regex.Replace(pstName, "[" + strUnsafePSTPathChars + "]", "_");
                     this.pstName = pstName;
@@ -664,7 +663,7 @@ namespace BrabeLor
                 {
                     foreach (RDOFolder folder in objFolder.Folders)
                     {
-                        copyDemoItems(folder, (RDOFolder)objDestFolder);
+                        copyDemoItems(folder, objDestFolder);
                     }
                 }
 
@@ -1016,7 +1015,7 @@ namespace BrabeLor
 
                 // Characters not allowed in file names are turned into underscores, as for the
                 // unnumbered files.
-                strFolNameFirst = Regex.Replace(strFolNameFirst, "[" + Regex.Escape(new string(IO.Path.GetInvalidFileNameChars())) + "]", "_");
+                strFolNameFirst = Regex.Replace(strFolNameFirst, "[" + Regex.Escape(new string(Path.GetInvalidFileNameChars())) + "]", "_");
                 string strPSTName = "PrinoVex_SplitPST_" + strFolNameFirst + "_" + p_iPSTCnt;
                 string strPSTNameFinal = strPSTName;
 
@@ -1058,12 +1057,12 @@ namespace BrabeLor
                     // call this with true.
                     lock (m_LockObject)
                     {
-                        m_objCompareTable.Columns.Add(strPSTName, Type.GetType("System.Int32"));
+                        m_objCompareTable.Columns.Add(strPSTName, typeof(int));
                     }
                 }
                 Application.DoEvents();
 
-                objDestFolder = (RDOFolder2)findFolder(objDestSession, objDestStore, ((RDOFolder2)objFolder), strPSTName);
+                objDestFolder = (RDOFolder2)findFolder(objDestSession, objDestStore, (RDOFolder2)objFolder, strPSTName);
                 returnData = new CreatePstReturnData(objDestSession, objDestStore, strPSTNameFinal, objDestFolder, strPSTName);
             }
             catch (Exception ex)
@@ -1179,22 +1178,18 @@ namespace BrabeLor
             try
             {
                 Application.DoEvents();
-                m_objCompareTable.Columns.Add("FolderName", Type.GetType("System.String"));
-                m_objCompareTable.Columns.Add("FolderPath", Type.GetType("System.String"));
-                m_objCompareTable.Columns.Add("Source PST", Type.GetType("System.Int32"));
+                m_objCompareTable.Columns.Add("FolderName", typeof(string));
+                m_objCompareTable.Columns.Add("FolderPath", typeof(string));
+                m_objCompareTable.Columns.Add("Source PST", typeof(int));
 
                 // The root row uses the fixed key \RootFolder, which addCountInCompareTable also
                 // produces for top-level paths.
                 m_objCompareTable.Rows.Add("RootFolder", @"\RootFolder", rootFolder.Items.Count);
 
-                System.Data.DataColumn[] c = new System.Data.DataColumn[1];
-
-                c[0] = m_objCompareTable.Columns[1];
-
                 // FolderPath is the primary key, so Rows.Find works by path and two folders that
                 // map to the same path make Rows.Add throw; that one row is then logged and
                 // skipped.
-                m_objCompareTable.PrimaryKey = c;
+                m_objCompareTable.PrimaryKey = new DataColumn[] { m_objCompareTable.Columns[1] };
 
                 Application.DoEvents();
                 addCompareTableColumns(rootFolder, ref m_objCompareTable);

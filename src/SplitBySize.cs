@@ -173,11 +173,11 @@ namespace BrabeLor
             {
                 // MaxThread from app settings overrides the default of 5. A missing, empty or
                 // non-numeric value leaves the default, because the exception is swallowed.
-                if(System.Configuration.ConfigurationManager.AppSettings["MaxThread"] != null && System.Configuration.ConfigurationManager.AppSettings["MaxThread"].ToString().Length > 0)
-                MAX_THREADS = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["MaxThread"].ToString());
+                if(System.Configuration.ConfigurationManager.AppSettings["MaxThread"] != null && System.Configuration.ConfigurationManager.AppSettings["MaxThread"].Length > 0)
+                MAX_THREADS = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["MaxThread"]);
                 ThreadPool.SetMaxThreads(MAX_THREADS, MAX_THREADS);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
@@ -306,9 +306,8 @@ namespace BrabeLor
                 // Characters not allowed in file names are replaced with "_", so "a:b" becomes
                 // "a_b".
                 f_strPSTName = Regex.Replace(f_strPSTName, "[" + regex + "]", "_");
-                string sPSTName = f_strPSTName;
-                string strDestPSTPath = (m_destFolderPath + f_strPSTName) + ".pst";
-                m_pstName = sPSTName + ".pst";
+                string strDestPSTPath = m_destFolderPath + f_strPSTName + ".pst";
+                m_pstName = f_strPSTName + ".pst";
                 m_CurrentPSTPath = strDestPSTPath;
 
                 // The previous file's session is logged off before the next file is opened.
@@ -317,7 +316,7 @@ namespace BrabeLor
                     m_objRDOSession.Logoff();
                 }
 
-                if (f_bIsUnicode == true)
+                if (f_bIsUnicode)
                 {
                     // Each new file gets its own Redemption session. m_objRDOSession then points
                     // at the newest file, and later findFolder calls use it.
@@ -407,14 +406,14 @@ namespace BrabeLor
 
                 // Progress is the number of folders visited over the total from getFolderCount
                 // plus the root folder. For example, 3 of 12 gives 25.
-                float per = ((float)(m_iFoldCnt)) / ((float)m_iTotalFoldCnt + 1) * 100;
+                float per = (float)m_iFoldCnt / (m_iTotalFoldCnt + 1) * 100;
                 m_percent = (int)per;
 
                 percentEvent();
                 Application.DoEvents();
 
                 //executes if other sub-folders are found.
-                if ((!(f_objFolder.Name.Equals(m_objSourceStore.IPMRootFolder.Name))) & f_objFolder.Folders.Count > 0)
+                if (!f_objFolder.Name.Equals(m_objSourceStore.IPMRootFolder.Name) && f_objFolder.Folders.Count > 0)
                 {
                     //loops all the sub-folders of root Folder and calls member function recursively.
                     for (int index = 1; index <= f_objFolder.Folders.Count; index++)
@@ -493,7 +492,7 @@ namespace BrabeLor
 
                 // The limit is checked before the item is added. A file can therefore end up over
                 // the limit by up to one item before the next item starts a new file.
-                if ((m_lCurrentPSTSize <= m_lSizeToSplit))
+                if (m_lCurrentPSTSize <= m_lSizeToSplit)
                 {
                     objSourceMail = f_objFolder.Items[intIndex];
 
@@ -555,7 +554,7 @@ namespace BrabeLor
                             m_UtilFunctionControl.AddCountOfSubFolderForSingleCopy((RDOFolder2)m_objDestFolderStore.IPMRootFolder, "PST_" + m_iPstCnt.ToString(), ref m_objCompareTable);
                             // The size is checked again inside the lock, so only one caller rolls
                             // over to the next file for the same overflow.
-                            if ((m_lCurrentPSTSize > m_lSizeToSplit))
+                            if (m_lCurrentPSTSize > m_lSizeToSplit)
                             {
                                 // Item numbering restarts for the new file.
                                 intCurrentItem = 0;
@@ -727,12 +726,12 @@ namespace BrabeLor
                 sPath = sPath.TrimStart(new char[] { '\\' });
                 if (sPath.IndexOf('\\') < 0)
                 {
-                    sPath = f_destStoreName + "";
+                    sPath = f_destStoreName;
                 }
                 else
                 {
                     sPath = sPath.Substring(sPath.IndexOf('\\'));
-                    sPath = f_destStoreName + (sPath + "");
+                    sPath = f_destStoreName + sPath;
                 }
                 // The folders are walked one level at a time, creating any level that is missing.
                 FolderNames = sPath.Split(new char[] { '\\' });
@@ -752,10 +751,10 @@ namespace BrabeLor
                             // The same prefix is mapped back onto the source store to read that
                             // level's item type. If the source lookup fails, the given folder's
                             // type is used instead.
-                            sPath2 = (strNeedPath + "").TrimStart(new char[] { '\\' });
+                            sPath2 = strNeedPath.TrimStart(new char[] { '\\' });
                             if (sPath2.IndexOf('\\') < 0)
                             {
-                                sPath = "\\\\" + m_objSourceStore.Name + "";
+                                sPath = "\\\\" + m_objSourceStore.Name;
                             }
                             else
                             {
@@ -786,7 +785,7 @@ namespace BrabeLor
 
                     // A missing level is created under the last level found or created. That level
                     // is held in objNewFolder.
-                    if (!(objDestFolder != null))
+                    if (objDestFolder == null)
                     {
                         string sName = FolderNames[intIndex].Replace("%2F", "/");
                         sName = sName.Replace("%25", "%");
@@ -818,9 +817,8 @@ namespace BrabeLor
                                 {
                                     objDestFolder = objNewFolder.Folders.Add(sName, rdoDefaultFolders.olFolderInbox);
                                 }
-                                catch (Exception ex)
+                                catch (Exception)
                                 {
-
                                 }
                                 break;
                         }
@@ -857,9 +855,9 @@ namespace BrabeLor
                 // Only subfolders are counted, not the starting folder itself.
                 foreach (RDOFolder objRDOFolder in f_startFolder.Folders)
                 {
-                    m_iTotalFoldCnt = m_iTotalFoldCnt + 1;
+                    m_iTotalFoldCnt++;
 
-                    if ((objRDOFolder.Folders.Count > 0) == true)
+                    if (objRDOFolder.Folders.Count > 0)
                     {
                         getFolderCount(objRDOFolder);
                     }

@@ -155,7 +155,7 @@ namespace BrabeLor
                     MaximumYear = Int32.Parse(f_maxYear);
                     MinimumYear = Int32.Parse(f_minYear);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     Util.ShowAlert("PrinoVex Software", "PrinoVex Split PST", "Please select years for Split.", Choice.OK, IconType.ERROR);
                     return;
@@ -189,7 +189,7 @@ namespace BrabeLor
                     Redemption.RDOFolder startFolder = null;
                     for (int itr = 1; itr <= m_ObjSourceStore.IPMRootFolder.Folders.Count; itr++)
                     {
-                        startFolder = (Redemption.RDOFolder)m_ObjSourceStore.IPMRootFolder.Folders[itr];
+                        startFolder = m_ObjSourceStore.IPMRootFolder.Folders[itr];
                         splitBySelYearOldFormat(startFolder, m_ObjSourceStore.Name, f_bIsUnicode, Convert.ToString(i));
 
                     }
@@ -269,7 +269,6 @@ namespace BrabeLor
         {
             try
             {
-                string destem = "";
                 string destm = "";
                 int i = 0;
 

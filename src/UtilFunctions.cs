@@ -381,7 +381,7 @@ namespace BrabeLor
                         Application.DoEvents();
                         // Same key rule as addCountInCompareTable: "\\Store\Inbox\Sub" gives
                         // "\\\Inbox\Sub".
-                        folderPath = ((RDOFolder2)(folder)).FolderPath;
+                        folderPath = ((RDOFolder2)folder).FolderPath;
                         name = folder.Name;
                         folderPath = folderPath.TrimStart('\\');
                         folderPath = folderPath.Substring(folderPath.IndexOf('\\'));
