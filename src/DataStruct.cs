@@ -14,12 +14,12 @@ namespace BrabeLor
         public int m_ithreadIndex;
         public string parentText = "";
 
-        public ThreadPoolData(RDOPstStore objSourceStore, RDOFolder objFolder, string p_parentText, int m_ithreadIndex)
+        public ThreadPoolData(RDOPstStore objSourceStore, RDOFolder objFolder, string p_parentText, int p_ithreadIndex)
         {
             parentText = p_parentText;
             this.objSourceStore = objSourceStore;
             this.objFolder = objFolder;
-            this.m_ithreadIndex = m_ithreadIndex;
+            this.m_ithreadIndex = p_ithreadIndex;
         }
     }
 

@@ -83,7 +83,7 @@ namespace BrabeLor
             // without null checks, so these four handlers have to stay attached.
             percentEvent += new PercentIncrement(updateProgressBarValue);
             labelEvent += new LabelUpdate(updateLabels);
-            hideProgressBarEvent += new OnHideProgressBar(SplitBySize_hideProgressBarEvent);
+            hideProgressBarEvent += new OnHideProgressBar(SplitByDate_hideProgressBarEvent);
             itemCntByDateEvent += new UpdateItemCountByDate(incrementItemCountByDate);
         }
 
@@ -104,7 +104,7 @@ namespace BrabeLor
         /// Export destination file content into CSV file.
         /// Call hide progress bar.
         /// </summary>
-        private void SplitBySize_hideProgressBarEvent()
+        private void SplitByDate_hideProgressBarEvent()
         {
             try
             {                
@@ -113,7 +113,7 @@ namespace BrabeLor
             }
             catch (Exception ex)
             {
-                Message.objLogFile.Error(DateTime.Now.ToString() + "    ->  " + this.GetType().Name + "    ->  " + "SplitBySize_hideProgressBarEvent    ->  " + ex.StackTrace + Environment.NewLine + ex.Message);
+                Message.objLogFile.Error(DateTime.Now.ToString() + "    ->  " + this.GetType().Name + "    ->  " + "SplitByDate_hideProgressBarEvent    ->  " + ex.StackTrace + Environment.NewLine + ex.Message);
             }
         }
 
@@ -171,7 +171,7 @@ namespace BrabeLor
             // only if the path produced no elements.
             RDOFolder rdoFolderDest = null;
             RDOFolder rdoSourceFolderItr = null;
-            string m_SourceFolderPath = null;
+            string sourceFolderPath = null;
             int iFolderType = 0;
             string[] arrFoldPath;
             try
@@ -180,7 +180,7 @@ namespace BrabeLor
                 RDOFolder rdoCurFolder = null;
                 string FolderPath = "\\\\";
                 folderPath = folderPath.TrimStart('\\');
-                m_SourceFolderPath = folderPath;
+                sourceFolderPath = folderPath;
                 // The first path element, which is the source store's name, is replaced with
                 // destStoreName and the rest of the path is kept. For example, "\\Src\Inbox\Old"
                 // with destStoreName "After_2021-3-5" becomes "After_2021-3-5\Inbox\Old". A path
@@ -212,19 +212,19 @@ namespace BrabeLor
                             // source path so its folder type can be read. This is done by putting
                             // the source store name back as the first element and removing the
                             // trailing backslash.
-                            m_SourceFolderPath = FolderPath.TrimStart('\\');
-                            if (m_SourceFolderPath.IndexOf('\\') < 0)
+                            sourceFolderPath = FolderPath.TrimStart('\\');
+                            if (sourceFolderPath.IndexOf('\\') < 0)
                             {
-                                m_SourceFolderPath = "\\\\" + m_ObjSourceStore.Name;
+                                sourceFolderPath = "\\\\" + m_ObjSourceStore.Name;
                             }
                             else
                             {
-                                m_SourceFolderPath = m_SourceFolderPath.Substring(m_SourceFolderPath.IndexOf('\\'));
-                                m_SourceFolderPath = "\\\\" + m_ObjSourceStore.Name + m_SourceFolderPath;
+                                sourceFolderPath = sourceFolderPath.Substring(sourceFolderPath.IndexOf('\\'));
+                                sourceFolderPath = "\\\\" + m_ObjSourceStore.Name + sourceFolderPath;
                             }
-                            m_SourceFolderPath = m_SourceFolderPath.TrimEnd('\\');
+                            sourceFolderPath = sourceFolderPath.TrimEnd('\\');
                             Application.DoEvents();
-                            rdoSourceFolderItr = rdoSourceSession.GetFolderFromPath(m_SourceFolderPath);
+                            rdoSourceFolderItr = rdoSourceSession.GetFolderFromPath(sourceFolderPath);
                             iFolderType = rdoSourceFolderItr.DefaultItemType;
                         }
                         catch
@@ -324,15 +324,15 @@ namespace BrabeLor
 
                 splitBySelDateOldFormatExec(m_ObjSourceStore.IPMRootFolder, m_ObjSourceStore.Name, f_isUnicode, f_dtSelectedDate, strSelDate);
 
-                RDOFolder m_ObjStartFolder = null;
+                RDOFolder objStartFolder = null;
 
                 // The root folder itself is handled by the Exec call above. This loop then walks
                 // each top-level subfolder depth-first. RDO collections are 1-based, so the index
                 // runs from 1 to Count inclusive.
                 for (int i = 1; i <= m_ObjSourceStore.IPMRootFolder.Folders.Count; i++)
                 {
-                    m_ObjStartFolder = m_ObjSourceStore.IPMRootFolder.Folders[i];
-                    splitBySelDateOldFormat(m_ObjStartFolder, m_ObjSourceStore.Name, f_isUnicode, f_dtSelectedDate, strSelDate);
+                    objStartFolder = m_ObjSourceStore.IPMRootFolder.Folders[i];
+                    splitBySelDateOldFormat(objStartFolder, m_ObjSourceStore.Name, f_isUnicode, f_dtSelectedDate, strSelDate);
                 }
 
                 // Each destination file is saved and detached only if at least one folder had
@@ -441,7 +441,7 @@ namespace BrabeLor
                 m_FolderCounter++;
                 m_FolderName = rdoStartFolder.Name;
 
-                RDOItems m_RDOItems = rdoStartFolder.Items;
+                RDOItems objItems = rdoStartFolder.Items;
                 // The Restrict filters below compare against a different date property for each
                 // folder type. Mail uses ReceivedTime, appointments and journal entries use Start,
                 // and tasks and contacts use CreationTime. Any other type falls back to
@@ -470,11 +470,11 @@ namespace BrabeLor
                 // Items dated exactly at the selected moment fall into the "Before" file, because
                 // this filter uses "<=" and the next one uses ">". Changing either operator would
                 // drop those items or copy them into both files.
-                mitemBeforeDate = m_RDOItems.Restrict(dateParam + " <= '" + f_strSelDate + "'");
-                mitemAfterDate = m_RDOItems.Restrict(dateParam + "  > '" + f_strSelDate + "'");
+                mitemBeforeDate = objItems.Restrict(dateParam + " <= '" + f_strSelDate + "'");
+                mitemAfterDate = objItems.Restrict(dateParam + "  > '" + f_strSelDate + "'");
                 Application.DoEvents();
 
-                RDOFolder2 m_objSourceFolder = (RDOFolder2)rdoStartFolder;
+                RDOFolder2 objSourceFolder = (RDOFolder2)rdoStartFolder;
                 if (mitemBeforeDate.Count > 0)
                 {
                     // The name is built from numbers without padding. For example, 5 March 2021
@@ -515,9 +515,9 @@ namespace BrabeLor
                     }
                     labelEvent();
                     
-                    m_objSourceFolder = (RDOFolder2)rdoStartFolder;
-                    m_ObjDestFolder = (RDOFolder2)findFolderThreadPool(m_objRDOSession, m_objSourceFolder, m_rdoBeforeDestPstStore.Name, m_pstName, m_objSourceFolder.FolderPath, m_RDOSourceSession);
-                    Message.objLogFile.Debug("To be find Folder Path::" + m_objSourceFolder.FolderPath);
+                    objSourceFolder = (RDOFolder2)rdoStartFolder;
+                    m_ObjDestFolder = (RDOFolder2)findFolderThreadPool(m_objRDOSession, objSourceFolder, m_rdoBeforeDestPstStore.Name, m_pstName, objSourceFolder.FolderPath, m_RDOSourceSession);
+                    Message.objLogFile.Debug("To be find Folder Path::" + objSourceFolder.FolderPath);
                     Message.objLogFile.Debug("Destination Folder Path found::" + m_ObjDestFolder.FolderPath );
                     for (int i = 1; i <= mitemBeforeDate.Count; i++)
                     {
@@ -583,9 +583,9 @@ namespace BrabeLor
                     }
                     labelEvent();
                     
-                    m_objSourceFolder = (RDOFolder2)rdoStartFolder;
-                    m_ObjDestFolder = (RDOFolder2)findFolderThreadPool(m_objAfterRDOSession, m_objSourceFolder, m_rdoAfterDestPstStore.Name, m_pstName, m_objSourceFolder.FolderPath, m_RDOSourceSession);
-                    Message.objLogFile.Debug("To be find Folder Path::" + m_objSourceFolder.FolderPath);
+                    objSourceFolder = (RDOFolder2)rdoStartFolder;
+                    m_ObjDestFolder = (RDOFolder2)findFolderThreadPool(m_objAfterRDOSession, objSourceFolder, m_rdoAfterDestPstStore.Name, m_pstName, objSourceFolder.FolderPath, m_RDOSourceSession);
+                    Message.objLogFile.Debug("To be find Folder Path::" + objSourceFolder.FolderPath);
                     Message.objLogFile.Debug("Destination Folder Path found::" + m_ObjDestFolder.FolderPath);
 
                     for (int i = 1; i <= mitemAfterDate.Count; i++)
@@ -644,9 +644,9 @@ namespace BrabeLor
                     rdoMail.SaveAs(path, rdoSaveAsType.olMSG);
                     // The new item takes the destination folder's default type, not the source
                     // item's type. Import then fills it from the saved .msg file.
-                    RDOMail m_RDOMail = objDestFolder.Items.Add(objDestFolder.DefaultItemType);
-                    m_RDOMail.Import(path, rdoSaveAsType.olMSG);
-                    m_RDOMail.Save();
+                    RDOMail rdoCopyMail = objDestFolder.Items.Add(objDestFolder.DefaultItemType);
+                    rdoCopyMail.Import(path, rdoSaveAsType.olMSG);
+                    rdoCopyMail.Save();
                     File.Delete(path);
                 }                    
                 else

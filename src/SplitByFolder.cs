@@ -79,7 +79,7 @@ namespace BrabeLor
             m_UtilFunctionControl = new UtilFunctions();
             percentEvent += new PercentIncrement(updateProgressBarValue);
             labelEvent += new LabelUpdate(updateLabels);
-            hideProgressBarEvent += new OnHideProgressBar(SplitBySize_hideProgressBarEvent);
+            hideProgressBarEvent += new OnHideProgressBar(SplitByFolder_hideProgressBarEvent);
             itemCntByDateEvent += new UpdateItemCountByDate(incrementItemCountByDate);
         }
 
@@ -112,7 +112,7 @@ namespace BrabeLor
         public ArrayList pstList = new ArrayList();
 
         // Create a method for a delegate. 
-        private void SplitBySize_hideProgressBarEvent()
+        private void SplitByFolder_hideProgressBarEvent()
         {
             try
             {
@@ -120,7 +120,7 @@ namespace BrabeLor
             }
             catch (Exception ex)
             {
-                Message.objLogFile.Error(DateTime.Now.ToString() + "SplitBySize    ->  SplitBySize_hideProgressBarEvent    ->  " + ex.StackTrace + Environment.NewLine + ex.Message);
+                Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByFolder    ->  SplitByFolder_hideProgressBarEvent    ->  " + ex.StackTrace + Environment.NewLine + ex.Message);
             }
         }
 
@@ -235,13 +235,13 @@ namespace BrabeLor
                 // folders are copied at once, each with its own session and destination store.
                 ThreadPool.SetMaxThreads(MAX_THREADS, MAX_THREADS);
                 m_itotalNoFolders = startFolder.Folders.Count + 1;
-                int m_iCnt = 0;
+                int iCnt = 0;
 
                 folderSingleEvent = new ManualResetEvent(false);
                 // The root folder is queued first with index 0, then every top-level child with
                 // increasing indexes.
-                ThreadPoolData t = new ThreadPoolData(objSourceStore, startFolder, "", m_iCnt);
-                m_iCnt++;
+                ThreadPoolData t = new ThreadPoolData(objSourceStore, startFolder, "", iCnt);
+                iCnt++;
 
                 // The comparison table must exist, with its key column, before any work item adds
                 // a destination column or looks up a row by folder path.
@@ -256,8 +256,8 @@ namespace BrabeLor
                     // only the most recent instance is waited on and set; work items read the
                     // field when they finish, not when they were queued.
                     folderSingleEvent = new ManualResetEvent(false);
-                    t = new ThreadPoolData(objSourceStore, folder, "", m_iCnt);
-                    m_iCnt++;
+                    t = new ThreadPoolData(objSourceStore, folder, "", iCnt);
+                    iCnt++;
                     callback = new WaitCallback(threadFunc);
                     ThreadPool.QueueUserWorkItem(callback, t);
                     Application.DoEvents();
@@ -296,7 +296,7 @@ namespace BrabeLor
             RDOFolder folder = threadObj.objFolder;
             RDOPstStore rdoDestStore = null;
             RDOSession rdoTempSession = null;
-            long m_lngSizeToSplit = this.m_lngSizeToSplit;
+            long lngSizeToSplit = this.m_lngSizeToSplit;
             long folderSize = 0;
 
             try
@@ -328,7 +328,7 @@ namespace BrabeLor
                 // The root folder always takes this path and becomes one file with only its own
                 // items; a child folder takes it only when its whole subtree fits within the
                 // limit.
-                if (threadObj.objSourceStore.IPMRootFolder.Name.Equals(folder.Name) || folderSize <= m_lngSizeToSplit)
+                if (threadObj.objSourceStore.IPMRootFolder.Name.Equals(folder.Name) || folderSize <= lngSizeToSplit)
                 {
                     Application.DoEvents();
 
@@ -482,7 +482,7 @@ namespace BrabeLor
                     // using it at the same time.
                     subFolderList.Clear();
                 }
-                else if (!threadObj.objSourceStore.IPMRootFolder.Name.Equals(folder.Name) && folderSize > m_lngSizeToSplit)
+                else if (!threadObj.objSourceStore.IPMRootFolder.Name.Equals(folder.Name) && folderSize > lngSizeToSplit)
                 {
                     Application.DoEvents();
 
@@ -502,9 +502,9 @@ namespace BrabeLor
 
                     // A fresh state starts with the full limit, no file yet and the flag set to
                     // create one, so the first item of the folder opens file number 1.
-                    SplitFolderReturnData splitFolderReturnData = new SplitFolderReturnData(m_lngSizeToSplit, 0, true, false, null);
+                    SplitFolderReturnData splitFolderReturnData = new SplitFolderReturnData(lngSizeToSplit, 0, true, false, null);
 
-                    CreatePstReturnData lastPstReturnData = splitFolder(folder, m_lngSizeToSplit, m_bIsUnicode, splitFolderReturnData, null);
+                    CreatePstReturnData lastPstReturnData = splitFolder(folder, lngSizeToSplit, m_bIsUnicode, splitFolderReturnData, null);
                     // The session of the last numbered file is logged off once the folder is done.
                     if (lastPstReturnData != null)
                     {
@@ -1173,26 +1173,26 @@ namespace BrabeLor
             return folder;
         }
 
-        public void InitialiseDatatable(RDOFolder rootFolder, DataTable m_objCompareTable)
+        public void InitialiseDatatable(RDOFolder rootFolder, DataTable f_objCompareTable)
         {
             try
             {
                 Application.DoEvents();
-                m_objCompareTable.Columns.Add("FolderName", typeof(string));
-                m_objCompareTable.Columns.Add("FolderPath", typeof(string));
-                m_objCompareTable.Columns.Add("Source PST", typeof(int));
+                f_objCompareTable.Columns.Add("FolderName", typeof(string));
+                f_objCompareTable.Columns.Add("FolderPath", typeof(string));
+                f_objCompareTable.Columns.Add("Source PST", typeof(int));
 
                 // The root row uses the fixed key \RootFolder, which addCountInCompareTable also
                 // produces for top-level paths.
-                m_objCompareTable.Rows.Add("RootFolder", @"\RootFolder", rootFolder.Items.Count);
+                f_objCompareTable.Rows.Add("RootFolder", @"\RootFolder", rootFolder.Items.Count);
 
                 // FolderPath is the primary key, so Rows.Find works by path and two folders that
                 // map to the same path make Rows.Add throw; that one row is then logged and
                 // skipped.
-                m_objCompareTable.PrimaryKey = new DataColumn[] { m_objCompareTable.Columns[1] };
+                f_objCompareTable.PrimaryKey = new DataColumn[] { f_objCompareTable.Columns[1] };
 
                 Application.DoEvents();
-                addCompareTableColumns(rootFolder, ref m_objCompareTable);
+                addCompareTableColumns(rootFolder, ref f_objCompareTable);
             }
             catch (Exception ex)
             {
@@ -1200,7 +1200,7 @@ namespace BrabeLor
             }
         }
 
-        private void addCompareTableColumns(RDOFolder f_objFolder, ref DataTable m_objCompareTable)
+        private void addCompareTableColumns(RDOFolder f_objFolder, ref DataTable f_objCompareTable)
         {
             try
             {
@@ -1254,7 +1254,7 @@ namespace BrabeLor
 
                         Application.DoEvents();
 
-                        m_objCompareTable.Rows.Add(sFolderName, strFolderPath1, folder.Items.Count);
+                        f_objCompareTable.Rows.Add(sFolderName, strFolderPath1, folder.Items.Count);
                     }
                     catch (Exception ex)
                     {
@@ -1265,7 +1265,7 @@ namespace BrabeLor
                     // not drop its descendants.
                     if (folder.Folders.Count > 0)
                     {
-                        addCompareTableColumns(folder, ref m_objCompareTable);
+                        addCompareTableColumns(folder, ref f_objCompareTable);
 
                         if (folder != null)
                         {

@@ -237,7 +237,7 @@ namespace BrabeLor
                 m_UtilFunctionControl.InitialiseDatatable(m_objSourceStore.IPMRootFolder, ref m_objCompareTable);
 
                 //Create a new file depends upon the user's specified size.
-                createNewPstByDate("PST_" + m_iPstCnt.ToString(), f_bIsUnicode);
+                createNewPst("PST_" + m_iPstCnt.ToString(), f_bIsUnicode);
 
                 // The column for the first file is added after the file is created, and uses the
                 // same "PST_n" name.
@@ -293,7 +293,7 @@ namespace BrabeLor
         /// </summary>
         /// <param name="f_strPSTName">New Name of the PST File</param>
         /// <param name="f_bIsUnicode">True/False Specifies the PST File is Unicode/Non-Unicode</param>
-        private void createNewPstByDate(string f_strPSTName, bool f_bIsUnicode)
+        private void createNewPst(string f_strPSTName, bool f_bIsUnicode)
         {
             try
             {
@@ -353,7 +353,7 @@ namespace BrabeLor
            }
             catch (Exception ex)
             {
-                Message.objLogFile.Error(System.DateTime.Now.ToString() + "    ->  " + "SplitBySize    ->  " + "createNewPstByDate    ->  " + ex.StackTrace + System.Environment.NewLine + ex.Message);
+                Message.objLogFile.Error(System.DateTime.Now.ToString() + "    ->  " + "SplitBySize    ->  " + "createNewPst    ->  " + ex.StackTrace + System.Environment.NewLine + ex.Message);
             }
         }
 
@@ -560,7 +560,7 @@ namespace BrabeLor
                                 intCurrentItem = 0;
                                 m_iPstCnt += 1;
 
-                                createNewPstByDate("PST_" + m_iPstCnt.ToString(), f_bIsUnicode);
+                                createNewPst("PST_" + m_iPstCnt.ToString(), f_bIsUnicode);
                                 // Each new file gets a matching "PST_n" column. The name must
                                 // match the one used when counts are added.
                                 m_objCompareTable.Columns.Add("PST_" + m_iPstCnt.ToString(), typeof(int));

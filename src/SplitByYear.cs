@@ -94,7 +94,7 @@ namespace BrabeLor
             }
             catch (Exception ex)
             {
-                Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByYear    ->  SplitBySize_hideProgressBarEvent    ->  " + ex.StackTrace + Environment.NewLine + ex.Message);
+                Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByYear    ->  SplitByYear_hideProgressBarEvent    ->  " + ex.StackTrace + Environment.NewLine + ex.Message);
             }
         }
 

@@ -168,10 +168,10 @@ namespace BrabeLor
                     }
                 }
             }
-            catch (System.Exception exectpn)
+            catch (System.Exception ex)
             {
                 Message.objLogFile.Error(System.DateTime.Now.ToString() + "UtilFunctions    ->  GetFolderCount    ->  " +
-                              exectpn.StackTrace + System.Environment.NewLine + exectpn.Message);
+                              ex.StackTrace + System.Environment.NewLine + ex.Message);
             }
         }
 
@@ -206,12 +206,12 @@ namespace BrabeLor
                 }
 
                 //  Create Search folder and return, only works with PST stores
-                RDOFolder m_objRootFolderSearch = objSourceStore.SearchRootFolder;
+                RDOFolder objRootFolderSearch = objSourceStore.SearchRootFolder;
                 Application.DoEvents();
 
                 // Created only after the deletion pass, so the new folder is not caught by that
                 // same name match.
-                searchFolderObj = m_objRootFolderSearch.Folders.AddSearchFolder(searchFolderName, null);
+                searchFolderObj = objRootFolderSearch.Folders.AddSearchFolder(searchFolderName, null);
             }
             catch (Exception objException)
             {
@@ -228,8 +228,8 @@ namespace BrabeLor
         /// </summary>
         /// <param name="objFolder">Outlook Folder object</param>
         /// <param name="folderPSTName">Name of the PST File associated with Outlook Folder</param>
-        /// <param name="m_objCompareTable">Reference Compare Datatable Object</param>
-        internal void AddCountOfSubFolderForSingleCopy(RDOFolder2 objFolder, string folderPSTName, ref DataTable m_objCompareTable)
+        /// <param name="f_objCompareTable">Reference Compare Datatable Object</param>
+        internal void AddCountOfSubFolderForSingleCopy(RDOFolder2 objFolder, string folderPSTName, ref DataTable f_objCompareTable)
         {
             // Writes the count for objFolder, then walks its subtree. A child that has subfolders
             // is written here and again when the recursive call starts, and the second write
@@ -237,15 +237,15 @@ namespace BrabeLor
             try
             {
                 Application.DoEvents();
-                addCountInCompareTable(objFolder, folderPSTName, ref m_objCompareTable);
+                addCountInCompareTable(objFolder, folderPSTName, ref f_objCompareTable);
 
                 foreach (RDOFolder2 fold in objFolder.Folders)
                 {
-                    addCountInCompareTable(fold, folderPSTName, ref m_objCompareTable);
+                    addCountInCompareTable(fold, folderPSTName, ref f_objCompareTable);
                     Application.DoEvents();
                     if (fold.Folders.Count > 0)
                     {
-                        this.AddCountOfSubFolderForSingleCopy(fold, folderPSTName, ref m_objCompareTable);
+                        this.AddCountOfSubFolderForSingleCopy(fold, folderPSTName, ref f_objCompareTable);
                     }
                 }
             }
@@ -262,7 +262,7 @@ namespace BrabeLor
         /// </summary>
         /// <param name="objfolder">Outlook Folder Object</param>
         /// <param name="folderPSTName">PST File Name</param>
-        internal void addCountInCompareTable(RDOFolder2 objfolder, string folderPSTName, ref DataTable m_objCompareTable)
+        internal void addCountInCompareTable(RDOFolder2 objfolder, string folderPSTName, ref DataTable f_objCompareTable)
         {
             try
             {
@@ -314,7 +314,7 @@ namespace BrabeLor
                 }
                 // Find relies on the FolderPath primary key set in InitialiseDatatable. A folder
                 // with no source row returns null and gets no count.
-                DataRow Rw_currentRow = m_objCompareTable.Rows.Find(folderPath);
+                DataRow Rw_currentRow = f_objCompareTable.Rows.Find(folderPath);
                 if (Rw_currentRow != null)
                 {
                     // A column named folderPSTName must already exist; otherwise the indexer
@@ -333,25 +333,25 @@ namespace BrabeLor
         /// This function initialises the compare datatable before starting the process
         /// </summary>
         /// <param name="rootFolder">Root folder of source pst file</param>
-        internal void InitialiseDatatable(RDOFolder rootFolder, ref DataTable m_objCompareTable)
+        internal void InitialiseDatatable(RDOFolder rootFolder, ref DataTable f_objCompareTable)
         {
             // Must run once on an empty table, because adding the same columns again throws.
             try
             {
                 Application.DoEvents();
-                m_objCompareTable.Columns.Add("FolderName", typeof(string));
-                m_objCompareTable.Columns.Add("FolderPath", typeof(string));
-                m_objCompareTable.Columns.Add("Source PST", typeof(int));
+                f_objCompareTable.Columns.Add("FolderName", typeof(string));
+                f_objCompareTable.Columns.Add("FolderPath", typeof(string));
+                f_objCompareTable.Columns.Add("Source PST", typeof(int));
                 // The root row is added before the primary key is set, and its key "\RootFolder"
                 // is the same value addCountInCompareTable uses for the root.
-                m_objCompareTable.Rows.Add("RootFolder", "\\RootFolder", rootFolder.Items.Count);
+                f_objCompareTable.Rows.Add("RootFolder", "\\RootFolder", rootFolder.Items.Count);
                 //  Create Primary Key so we do not add duplicates and we can search easily
 
-                m_objCompareTable.PrimaryKey = new System.Data.DataColumn[] { m_objCompareTable.Columns[1] };
+                f_objCompareTable.PrimaryKey = new System.Data.DataColumn[] { f_objCompareTable.Columns[1] };
                 Application.DoEvents();
                 // Child rows are added after the key exists, so a repeated path throws inside
                 // addCompareTableColumns and is logged there.
-                addCompareTableColumns(rootFolder, ref m_objCompareTable);
+                addCompareTableColumns(rootFolder, ref f_objCompareTable);
             }
             catch (Exception ex)
             {
@@ -367,7 +367,7 @@ namespace BrabeLor
         ///     the result of System Search.
         /// </summary>
         /// <param name="f_objFolder">Redemption Folder to add columns for</param>
-        private void addCompareTableColumns(RDOFolder f_objFolder, ref DataTable m_objCompareTable)
+        private void addCompareTableColumns(RDOFolder f_objFolder, ref DataTable f_objCompareTable)
         {
             // Adds one row per folder below f_objFolder, depth first, holding the name, the path
             // key and the item count.
@@ -422,7 +422,7 @@ namespace BrabeLor
                         }
                         Application.DoEvents();
 
-                        m_objCompareTable.Rows.Add(name, folderPath, folder.Items.Count);
+                        f_objCompareTable.Rows.Add(name, folderPath, folder.Items.Count);
                     }
                     catch (Exception ex)
                     {
@@ -433,7 +433,7 @@ namespace BrabeLor
                     }
                     if (folder.Folders.Count > 0)
                     {
-                        addCompareTableColumns(folder, ref m_objCompareTable);
+                        addCompareTableColumns(folder, ref f_objCompareTable);
                         if (folder != null)
                         {
                             // Released only after the recursive walk, which still reads
