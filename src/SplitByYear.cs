@@ -205,9 +205,9 @@ namespace BrabeLor
                         {
                             m_DestPstStore.Remove();
                         }
-                        catch (Exception Er)
+                        catch (Exception ex)
                         {
-                            Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByYear   ->  findFolderThreadPool    ->  " + Er.StackTrace + Environment.NewLine + Er.Message);
+                            Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByYear   ->  findFolderThreadPool    ->  " + ex.StackTrace + Environment.NewLine + ex.Message);
                         }
                     }
                     m_iyearCnt++;
@@ -369,9 +369,9 @@ namespace BrabeLor
                                 // If the lookup fails, the item is logged and skipped.
                                 objRDOMail = restricted[j];
                             }
-                            catch (Exception I)
+                            catch (Exception ex)
                             {
-                                Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByyear    ->  splitBySelYearOldFormatExec" + I.StackTrace + Environment.NewLine + I.Message);
+                                Message.objLogFile.Error(DateTime.Now.ToString() + "SplitByyear    ->  splitBySelYearOldFormatExec" + ex.StackTrace + Environment.NewLine + ex.Message);
                                 continue;
                             }
                             copyMail(objRDOMail, m_ObjDestFolder);
