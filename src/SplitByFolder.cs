@@ -1046,8 +1046,7 @@ namespace BrabeLor
                     else
                     {
                         objDestSession = new RDOSession();
-                        objDestStore = objDestSession.LogonPstStore(strPath, rdoStoreType.olStoreANSI, strPSTName)
-;
+                        objDestStore = objDestSession.LogonPstStore(strPath, rdoStoreType.olStoreANSI, strPSTName);
                     }
                 }
 
